@@ -1,0 +1,21 @@
+using UnityEngine;
+using UnityEngine.InputSystem;
+
+public class InputRebindUI : UIView
+{
+    public InputActionReference InputAction;
+
+    public InputActionRebindingExtensions.RebindingOperation rebindingOperation;
+
+    public override void Initialize()
+    {
+        // Starts an interactive rebind as soon as the view initialises. Mouse controls are
+        // excluded so that a click can't become the new binding.
+        Rebind(InputAction.action.PerformInteractiveRebinding().WithControlsExcluding("Mouse"));
+    }
+
+    public void Rebind(InputActionRebindingExtensions.RebindingOperation r)
+    {
+        rebindingOperation = r.Start();
+    }
+}
