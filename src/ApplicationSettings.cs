@@ -38,6 +38,7 @@ public sealed class ApplicationSettings : StaticMonoBehavoir<ApplicationSettings
 
    void SetupBasedOnGameState()
    {
+      focusedPlayerController.SetupPlayer();
    }
 
    #region General Settings Setup

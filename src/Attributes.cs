@@ -45,7 +45,6 @@ public enum MixingGroup {MusicGroup,SFXGroup,Ambience,Ui}
 /// reordering would not change them.
 /// </summary>
 public enum OldInputAxisRawStatus {None = 0, Negative = -1, Positive = 1}
-public enum Position {Left, Mid, Right }
 public enum SerializationType { Xml, Binary, Json }
 public enum TypeEvent { Global, Static, Trriger }
 public enum UpdateMethodTypeAdwanced { Start, Awake, Update, LateUpdate, FixedUpdate, OnGUI }

@@ -77,14 +77,13 @@ public sealed class CommandsData : CommandsBase
                 StaticMonoBehavoir<Console>.instance.consoleMode = Console.ConsoleMode.UI;
             }
         });
-        // The reloadConsole id runs the settings reload, and reloadSettings runs ReloadCommands.
         RELOADCONSOLE = new Command("reloadConsole", "reload all console commands", "reloadConsole", () =>
         {
-            ReloadAllSettings();
+            StaticMonoBehavoir<Console>.instance.ReloadCommands();
         });
         RELOADALLSETTINGS = new Command("reloadSettings", "reload all settings", "reloadSettings", () =>
         {
-            StaticMonoBehavoir<Console>.instance.ReloadCommands();
+            ReloadAllSettings();
         });
         SAVEALL = new Command("saveAll", "save all settings", "saveAll", () =>
         {
@@ -108,8 +107,7 @@ public sealed class CommandsData : CommandsBase
         {
             StaticMonoBehavoir<ScenesManager>.instance.LoadLevel(x);
         });
-        // The format text says loadscene, but this command's id is loadsceneid.
-        LOADSCENEID = new Command<int>("loadsceneid", "load target scene by id", "loadscene <id>", (int x) =>
+        LOADSCENEID = new Command<int>("loadsceneid", "load target scene by id", "loadsceneid <id>", (int x) =>
         {
             StaticMonoBehavoir<ScenesManager>.instance.LoadLevel(x);
         });

@@ -10,10 +10,12 @@ public class EventGlobalComponent : EventCore
         this.eventID = eventID;
     }
     /// <summary>
-    /// Keeps the type Global and skips the base setup, so child triggers are not wired.
+    /// Keeps the type Global, registers this event with GlobalEvents under its own id and skips the
+    /// base setup, so child triggers are not wired.
     /// </summary>
     protected override void InitEvent()
     {
         eventType = TypeEvent.Global;
+        GlobalEvents.instance.CreateEvent(this, false);
     }
 }

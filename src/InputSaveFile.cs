@@ -15,8 +15,8 @@ public class InputSaveFile : IiOFile
 
     public IiOFile GetDefaut()
     {
-        // The default is a JSON key/value fragment stored as a plain string value.
-        defautInputMap = "\"defautInputMap\":\"\"";
+        // The default is the overrides text the Input System writes when no binding is overridden.
+        defautInputMap = "{\"bindings\":[]}";
         return this;
     }
 }

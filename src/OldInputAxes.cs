@@ -18,17 +18,17 @@ public sealed class OldInputAxe
     public AxeType axeType = AxeType.Axis;
 
     [Space]
-    public Keycode positiveKey = Keycode.None;
+    public KeyCode positiveKey = KeyCode.None;
 
-    public Keycode negativeKey = Keycode.None;
+    public KeyCode negativeKey = KeyCode.None;
 
     /// <summary>
     /// The alt keys take part in GetAxisRaw only when both are set.
     /// </summary>
     [Space]
-    public Keycode altPositiveKey = Keycode.None;
+    public KeyCode altPositiveKey = KeyCode.None;
 
-    public Keycode altNegativeKey = Keycode.None;
+    public KeyCode altNegativeKey = KeyCode.None;
 }
 [CreateAssetMenu(fileName = "OldInputAxes", menuName = "Input/Create Input Axes", order = 1)]
 public sealed class OldInputAxes : ScriptableObject

@@ -10,7 +10,7 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
     public bool anyKey => Input.anyKey;
 
     public bool anyKeyDown => Input.anyKeyDown;
-    public bool anyKeyUp => (GetCurrentKeyPressed() != Keycode.None) ? GetKeyUp(GetCurrentKeyPressed()) : false;
+    public bool anyKeyUp => (GetCurrentKeyPressed() != KeyCode.None) ? GetKeyUp(GetCurrentKeyPressed()) : false;
 
     protected override void OnEnable()
     {
@@ -30,7 +30,7 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
         float value = 0;
         var currentAxis = GetInputAxes(axisName);
         // The alt keys count only when both are set; one alone is ignored.
-        if (currentAxis.altPositiveKey != Keycode.None && currentAxis.altNegativeKey != Keycode.None)
+        if (currentAxis.altPositiveKey != KeyCode.None && currentAxis.altNegativeKey != KeyCode.None)
         {
             if (GetKey(currentAxis.altPositiveKey)) value = 1;
             if (GetKey(currentAxis.altNegativeKey)) value = -1;
@@ -58,7 +58,7 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
         // pressed.
         if (singleButton)
         {
-            if (currentAxis.altPositiveKey != Keycode.None && currentAxis.altNegativeKey != Keycode.None)
+            if (currentAxis.altPositiveKey != KeyCode.None && currentAxis.altNegativeKey != KeyCode.None)
             {
                 if (GetKeyDown(currentAxis.altPositiveKey)) value = 1;
                 if (GetKeyDown(currentAxis.altNegativeKey)) value = -1;
@@ -115,17 +115,17 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
     public float GetMouseX() { return Input.GetAxisRaw("Mouse X"); }
     public float GetMouseY() { return Input.GetAxisRaw("Mouse Y"); }
 
-    public bool GetKey(Keycode key)
+    public bool GetKey(KeyCode key)
     {
         return Input.GetKey(key);
     }
 
-    public bool GetKeyDown(Keycode key)
+    public bool GetKeyDown(KeyCode key)
     {
         return Input.GetKeyDown(key);
     }
 
-    public bool GetKeyUp(Keycode key)
+    public bool GetKeyUp(KeyCode key)
     {
         return Input.GetKeyUp(key);
     }
@@ -149,7 +149,7 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
         var currentAxis = GetInputAxes(axisName);
         // When an alt positive key is set, only it is read and the primary positive key is
         // ignored. Negative keys are never read here.
-        if (currentAxis.altPositiveKey != Keycode.None)
+        if (currentAxis.altPositiveKey != KeyCode.None)
         {
             if (Input.GetKey(currentAxis.altPositiveKey)) return true; else return false;
         }
@@ -159,7 +159,7 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
     public bool GetButtonDown(string axisName)
     {
         var currentAxis = GetInputAxes(axisName);
-        if (currentAxis.altPositiveKey != Keycode.None)
+        if (currentAxis.altPositiveKey != KeyCode.None)
         {
             if (Input.GetKeyDown(currentAxis.altPositiveKey)) return true; else return false;
         }
@@ -169,7 +169,7 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
     public bool GetButtonUp(string axisName)
     {
         var currentAxis = GetInputAxes(axisName);
-        if (currentAxis.altPositiveKey != Keycode.None)
+        if (currentAxis.altPositiveKey != KeyCode.None)
         {
             if (Input.GetKeyUp(currentAxis.altPositiveKey)) return true; else return false;
         }
@@ -177,14 +177,14 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
     }
     /// <summary>
     /// Scans the whole enum and returns the first key, in enum order, that went down this frame, or
-    /// Keycode.None when none did.
+    /// KeyCode.None when none did.
     /// </summary>
-    public Keycode GetCurrentKeyPressed()
+    public KeyCode GetCurrentKeyPressed()
     {
-        Keycode keyCode = Keycode.None;
+        KeyCode keyCode = KeyCode.None;
         bool wasFaund = false;
 
-        Keycode[] values = (Keycode[])System.Enum.GetValues(typeof(Keycode));
+        KeyCode[] values = (KeyCode[])System.Enum.GetValues(typeof(KeyCode));
         int i;
         for (i = 0; i < values.Length; i++)
         {
@@ -195,13 +195,13 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
                 break;
             }
         }
-        if (i > values.Length && wasFaund) keyCode = Keycode.None;
+        if (i > values.Length && wasFaund) keyCode = KeyCode.None;
         return keyCode;
     }
     /// <summary>
     /// True only if every key went down in this same frame. An empty array gives false.
     /// </summary>
-    public bool InputCombination(Keycode[] keyCodes)
+    public bool InputCombination(KeyCode[] keyCodes)
     {
         bool nowPressedIputs = false;
         for (int i = 0; i < keyCodes.Length; i++)
@@ -238,10 +238,10 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
         }
         return nowPressedIputs;
     }
-    public Keycode StringToKeyCode(string key)
+    public KeyCode StringToKeyCode(string key)
     {
-        // Throws for a name that is not a Keycode member, and the match is case-sensitive.
-        return (Keycode)System.Enum.Parse(typeof(Keycode), key);
+        // Throws for a name that is not a KeyCode member, and the match is case-sensitive.
+        return (KeyCode)System.Enum.Parse(typeof(KeyCode), key);
     }
     /// <summary>
     /// Any exception from the lookup is logged and replaced by a fresh axis named "empty", so

@@ -1,3 +1,4 @@
+using System.Linq;
 using UnityEngine;
 
 [RequireComponent(typeof(OldInputEvent))]
@@ -6,12 +7,10 @@ public class OldInputManager : StaticMonoBehavoir<OldInputManager>
     public OldInputAxes DefaultAxes;
 
     /// <summary>
-    /// The out axis is always a new OldInputAxe with an empty name, never null.
+    /// Looks the axis up by name in DefaultAxes; an unknown name throws.
     /// </summary>
     public void GetAxis(string name, out OldInputAxe axis)
     {
-        OldInputAxe tmp = new OldInputAxe();
-        tmp.name = string.Empty;
-        axis = tmp;
+        axis = DefaultAxes.axes.First(item => item.name == name);
     }
 }

@@ -14,8 +14,8 @@ public class PlayerControler : AdwancedMonoBehavoir
 
     public void Update()
     {
-        if (StaticMonoBehavoir<OldInputEvent>.instance.GetKeyDown(Keycode.LeftArrow)) state--;
-        if (StaticMonoBehavoir<OldInputEvent>.instance.GetKeyDown(Keycode.RightArrow)) state++;
+        if (StaticMonoBehavoir<OldInputEvent>.instance.GetKeyDown(KeyCode.LeftArrow)) state--;
+        if (StaticMonoBehavoir<OldInputEvent>.instance.GetKeyDown(KeyCode.RightArrow)) state++;
 
         // Clamping keeps extra presses at an edge lane from building up, so a single opposite
         // press always moves one lane back.

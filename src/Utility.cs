@@ -147,7 +147,7 @@ public static class Utility
         return val;
     }
 
-    public static T[] GetFromGameObjects<T>(GameObject[] from) where T : Component
+    public static T[] GetFromGameObjects<T>(this GameObject[] from) where T : Component
     {
         List<T> temp = new List<T>();
         foreach (var item in from)
