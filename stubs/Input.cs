@@ -108,7 +108,7 @@ namespace UnityEngine
                 return KeyCode.Return;
             if (control.StartsWith("digit"))
                 control = "Alpha" + control.Substring(5);
-            return Enum.TryParse(control, true, out KeyCode key) ? key : KeyCode.None;
+            return Enum.TryParse(control.Replace("ctrl", "control"), true, out KeyCode key) ? key : KeyCode.None;
         }
 
         internal static void BeginFrame()
