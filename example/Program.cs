@@ -79,6 +79,7 @@ public static class DemoScene
             extras?.Invoke();
         });
         StandIn.AddScene("Level1", BuildLevel);
+        StandIn.MoveMouse(new Vector2(Screen.width / 2, Screen.height / 2));
         StandIn.LoadScene(0);
     }
 

@@ -81,10 +81,10 @@ public class OldInputTests : SceneTest
         Assert.True(Events.GetKeyUp(KeyCode.X));
         Assert.False(Events.anyKey);
 
-        StandIn.MoveMouse(new Vector2(100, 50));
+        StandIn.MoveMouse(new Vector2(1060, 590));
         StandIn.Scroll(0.5f);
         Frames();
-        Assert.Equal(new Vector3(100, 50, 0), Events.mousePosition);
+        Assert.Equal(new Vector3(1060, 590, 0), Events.mousePosition);
         Assert.Equal(10, Events.GetMouseX(), 3);
         Assert.Equal(5, Events.GetMouseY(), 3);
         Assert.Equal(0.5f, Events.GetMouseWheel());
