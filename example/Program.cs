@@ -102,7 +102,7 @@ public static class DemoScene
     static GameObject Child(string name, Transform parent, params Type[] components)
     {
         var go = new GameObject(name, components);
-        go.transform.SetParent(parent);
+        go.transform.SetParent(parent, false);
         return go;
     }
 
