@@ -521,7 +521,13 @@ namespace UnityEngine
     /// </summary>
     public static class JsonUtility
     {
-        public static string ToJson(object obj) => ToNode(obj, obj.GetType())?.ToJsonString() ?? "";
+        static readonly System.Text.Json.JsonSerializerOptions writeOptions = new System.Text.Json.JsonSerializerOptions
+        {
+            Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping,
+            TypeInfoResolver = new System.Text.Json.Serialization.Metadata.DefaultJsonTypeInfoResolver()
+        };
+
+        public static string ToJson(object obj) => ToNode(obj, obj.GetType())?.ToJsonString(writeOptions) ?? "";
 
         public static T FromJson<T>(string json)
         {

@@ -387,7 +387,7 @@ namespace UnityEngine.InputSystem
         {
             var list = maps.SelectMany(m => m.actionList).SelectMany(a => a.bindingList.Where(b => b.overridePath != null)
                 .Select(b => new { action = a.actionMap.name + "/" + a.name, id = b.id, path = b.overridePath, interactions = "", processors = "" }));
-            return JsonSerializer.Serialize(new { bindings = list });
+            return JsonSerializer.Serialize(new { bindings = list }, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
         }
 
         public void LoadBindingOverridesFromJson(string json, bool removeExisting = true)
