@@ -46,6 +46,8 @@ public class ConsoleTests : SceneTest
         Assert.Null(Find("Click"));
         Command("runevent 1");
         Assert.True(Logged("Global event 1 ran"));
+        Command("testdintcommand 2 3");
+        Assert.True(Logged("2 + 3 = 5"));
         Command("testtintcommand 1 2 3");
         Assert.True(Logged("1 + 2 +  3 = 6"));
         Command("testfintcommand 1 2 3 4");

@@ -35,6 +35,18 @@ public class FoundationTests : SceneTest
     }
 
     [Fact]
+    public void ScriptExceptionsAreLoggedAndTheFrameGoesOn()
+    {
+        Start();
+        new GameObject("Broken").AddComponent<VolumeControl>();
+        Press("backquote");
+
+        Assert.True(Logged("Log String: NullReferenceException"));
+        Assert.Contains(NewLogs, l => l.Contains("NullReferenceException") && l.EndsWith("Log Type: Exception"));
+        Assert.True(Logged("Console Open"));
+    }
+
+    [Fact]
     public void LoggerFormatsEntriesAndTakesUnityLogs()
     {
         Start();
