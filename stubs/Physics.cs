@@ -103,7 +103,7 @@ namespace UnityEngine
     public class BoxCollider2D : Collider2D
     {
         public Vector2 offset;
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         public override Bounds bounds
         {
             get

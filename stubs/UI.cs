@@ -138,7 +138,6 @@ namespace UnityEngine.SceneManagement
     {
         public string name { get; internal set; }
         public int buildIndex { get; internal set; }
-        public bool IsValid() => buildIndex >= 0;
     }
 
     /// <summary>Loads from the host's build list at the end of the frame; async loads report progress over frames.</summary>
