@@ -226,7 +226,7 @@ namespace UnityEngine
                 return original.ShallowCopy();
             var sourceObject = original as GameObject ?? ((Component)original).gameObject;
             var map = new Dictionary<Object, Object>();
-            var copy = CloneTree(sourceObject, map);
+            var copy = CloneTree(sourceObject, map, true);
             copy.name = sourceObject.name + "(Clone)";
             foreach (var component in map.Values.OfType<Component>())
                 for (var t = component.GetType(); t != typeof(Object); t = t.BaseType)
@@ -241,7 +241,7 @@ namespace UnityEngine
             return map[original];
         }
 
-        static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map)
+        static GameObject CloneTree(GameObject source, Dictionary<Object, Object> map, bool root)
         {
             var copy = (GameObject)source.ShallowCopy();
             copy.components = new List<Component>();
@@ -264,9 +264,11 @@ namespace UnityEngine
                 copy.components.Add(componentCopy);
                 map[component] = componentCopy;
             }
-            copy.transform.SetParent(null, false);
+            // The copy still points at the original's parent: detaching it keeps the root's world pose
+            // and the children's local pose.
+            copy.transform.SetParent(null, root);
             foreach (Transform child in source.transform)
-                CloneTree(child.gameObject, map).transform.SetParent(copy.transform, false);
+                CloneTree(child.gameObject, map, false).transform.SetParent(copy.transform, false);
             return copy;
         }
 
