@@ -40,6 +40,10 @@ namespace UnityEngine.InputSystem
             return wanted.device == control.device && wanted.control == control.control;
         }
 
+        /// <summary>Actions and maps are found by name, in any case, or by id.</summary>
+        internal static bool Named(string name, Guid id, string nameOrId) =>
+            name.Equals(nameOrId, StringComparison.OrdinalIgnoreCase) || id.ToString() == nameOrId.Trim('{', '}');
+
         internal static Vector2 Read(string path)
         {
             var (_, device, control) = Split(path);
@@ -317,7 +321,7 @@ namespace UnityEngine.InputSystem
         public void Enable() => actionList.ForEach(a => a.Enable());
         public void Disable() => actionList.ForEach(a => a.Disable());
         public InputAction FindAction(string nameOrId, bool throwIfNotFound = false) =>
-            actionList.FirstOrDefault(a => a.name.Equals(nameOrId, StringComparison.OrdinalIgnoreCase) || a.id.ToString() == nameOrId.Trim('{', '}'))
+            actionList.FirstOrDefault(a => InputSystem.Named(a.name, a.id, nameOrId))
             ?? (throwIfNotFound ? throw new ArgumentException($"No action '{nameOrId}' in map '{name}'", nameof(nameOrId)) : null);
 
         public void RemoveAllBindingOverrides() => actionList.SelectMany(a => a.bindingList).ToList().ForEach(b => b.overridePath = null);
@@ -363,7 +367,7 @@ namespace UnityEngine.InputSystem
         static Guid ParseId(JsonNode node) => node == null ? Guid.NewGuid() : Guid.Parse((string)node);
 
         public InputActionMap FindActionMap(string nameOrId, bool throwIfNotFound = false) =>
-            maps.FirstOrDefault(m => m.name.Equals(nameOrId, StringComparison.OrdinalIgnoreCase) || m.id.ToString() == nameOrId.Trim('{', '}'))
+            maps.FirstOrDefault(m => InputSystem.Named(m.name, m.id, nameOrId))
             ?? (throwIfNotFound ? throw new ArgumentException($"Cannot find action map '{nameOrId}' in '{name}'", nameof(nameOrId)) : null);
 
         public InputAction FindAction(string actionNameOrId, bool throwIfNotFound = false)

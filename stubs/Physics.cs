@@ -41,6 +41,8 @@ namespace UnityEngine
         internal virtual bool Touches(Vector3 point, float radius) => (bounds.ClosestPoint(point) - point).magnitude <= radius;
 
         /// <summary>Distance along the segment where it enters the box, or -1; a start inside does not count.</summary>
+        static float Axis(Vector3 v, int axis) => axis == 0 ? v.x : axis == 1 ? v.y : v.z;
+
         internal virtual float Enter(Vector3 start, Vector3 end)
         {
             Bounds b = bounds;
@@ -48,10 +50,7 @@ namespace UnityEngine
             Vector3 d = end - start;
             for (int axis = 0; axis < 3; axis++)
             {
-                float s = axis == 0 ? start.x : axis == 1 ? start.y : start.z;
-                float dir = axis == 0 ? d.x : axis == 1 ? d.y : d.z;
-                float min = axis == 0 ? b.min.x : axis == 1 ? b.min.y : b.min.z;
-                float max = axis == 0 ? b.max.x : axis == 1 ? b.max.y : b.max.z;
+                float s = Axis(start, axis), dir = Axis(d, axis), min = Axis(b.min, axis), max = Axis(b.max, axis);
                 if (Mathf.Abs(dir) < 1e-7f)
                 {
                     if (s < min || s > max)
@@ -133,24 +132,24 @@ namespace UnityEngine
         internal static void Step()
         {
             var now = new HashSet<(int, int)>();
-            var colliders = Object.FindObjectsOfType<Collider>().Where(c => c.enabled).ToList();
+            Touch<Collider, Rigidbody>(c => c.isTrigger, (a, b) => a.Overlaps(b.bounds), "OnTriggerEnter", now);
+            Touch<Collider2D, Rigidbody2D>(c => c.isTrigger, (a, b) => a.bounds.Intersects(b.bounds), "OnTriggerEnter2D", now);
+            touching.Clear();
+            touching.UnionWith(now);
+        }
+
+        /// <summary>Pairs where a trigger is involved, a body is attached and the bounds overlap; new pairs get the message.</summary>
+        static void Touch<TCollider, TBody>(System.Func<TCollider, bool> isTrigger, System.Func<TCollider, TCollider, bool> overlap, string message, HashSet<(int, int)> now)
+            where TCollider : Behaviour where TBody : Component
+        {
+            var colliders = Object.FindObjectsOfType<TCollider>().Where(c => c.enabled).ToList();
             for (int i = 0; i < colliders.Count; i++)
                 for (int j = i + 1; j < colliders.Count; j++)
                 {
-                    Collider a = colliders[i], b = colliders[j];
-                    if (Pair(a, b, a.isTrigger || b.isTrigger, HasBody<Rigidbody>(a) || HasBody<Rigidbody>(b), a.Overlaps(b.bounds), now))
-                        Notify(a, b, "OnTriggerEnter");
+                    TCollider a = colliders[i], b = colliders[j];
+                    if (Pair(a, b, isTrigger(a) || isTrigger(b), HasBody<TBody>(a) || HasBody<TBody>(b), overlap(a, b), now))
+                        Notify(a, b, message);
                 }
-            var colliders2D = Object.FindObjectsOfType<Collider2D>().Where(c => c.enabled).ToList();
-            for (int i = 0; i < colliders2D.Count; i++)
-                for (int j = i + 1; j < colliders2D.Count; j++)
-                {
-                    Collider2D a = colliders2D[i], b = colliders2D[j];
-                    if (Pair(a, b, a.isTrigger || b.isTrigger, HasBody<Rigidbody2D>(a) || HasBody<Rigidbody2D>(b), a.bounds.Intersects(b.bounds), now))
-                        Notify(a, b, "OnTriggerEnter2D");
-                }
-            touching.Clear();
-            touching.UnionWith(now);
         }
 
         static bool HasBody<T>(Component c) where T : Component
