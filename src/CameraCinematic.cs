@@ -11,8 +11,8 @@ public class CameraCinematic : CameraCore
 {
     public List<CameraCinematicData> cinematicCamerasData = new List<CameraCinematicData>();
     /// <summary>
-    /// -1 means no shot has started yet. The first update with a non-empty list advances it to
-    /// index 0.
+    /// -1 means no shot has started since the last reset. The first update with a non-empty list
+    /// advances it to index 0.
     /// </summary>
     private int cinematicCamerasCount = -1;
 
@@ -35,6 +35,7 @@ public class CameraCinematic : CameraCore
     public override void ResetCamera()
     {
         currentCinematicData = null;
+        cinematicCamerasCount = -1;
         time = 0;
 
         transform.position = defautPosition;

@@ -58,7 +58,7 @@ namespace UnityEngine
                     continue;
                 }
                 float t1 = (min - s) / dir, t2 = (max - s) / dir;
-                enter = Mathf.Clamp(System.MathF.Max(enter, System.MathF.Min(t1, t2)), 0, 1);
+                enter = System.MathF.Max(enter, System.MathF.Min(t1, t2));
                 exit = System.MathF.Min(exit, System.MathF.Max(t1, t2));
             }
             return enter <= exit && enter > 0 ? enter : -1;

@@ -194,17 +194,25 @@ public class CameraTests : SceneTest
         Assert.Equal(Find("Player").transform, Cores[5].cam.LookAt);
         Seconds(3);
         Assert.True(Near(shotB, camera.position, 0.5f));
+        Activate(0);
+        Object.FindObjectOfType<PlayerTest>().currentcam = 5;
+        Frames(2);
+        Assert.True(Near(new Vector3(8, 3, 0), camera.position, 0.5f));
 
         camera = StartCinematic(shot => shot.minCameraDistance = 9);
         Assert.True(Near(shotB, camera.position, 0.5f));
 
-        camera = StartCinematic(shot =>
+        void Box(Vector3 position, float size)
         {
-            var wall = new GameObject("Wall") { layer = 9 };
-            wall.AddComponent<BoxCollider>();
-            wall.transform.position = new Vector3(4, 1.5f, 0);
-        });
+            var box = new GameObject("Box") { layer = 9 };
+            box.AddComponent<BoxCollider>();
+            box.transform.position = position;
+            box.transform.localScale = Vector3.one * size;
+        }
+        camera = StartCinematic(shot => Box(new Vector3(4, 1.5f, 0), 1));
         Assert.True(Near(shotB, camera.position, 0.5f));
+        camera = StartCinematic(shot => Box(new Vector3(16, 6, 0), 4));
+        Assert.True(Near(new Vector3(8, 3, 0), camera.position, 0.5f));
 
         camera = StartCinematic(shot =>
         {
