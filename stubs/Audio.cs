@@ -72,7 +72,6 @@ namespace UnityEngine
             playing = true;
             startTime = StandIn.time + delay;
         }
-        public void Stop() => playing = false;
 
         public void SetCustomCurve(AudioSourceCurveType type, AnimationCurve curve) => curves[type] = curve;
         public AnimationCurve GetCustomCurve(AudioSourceCurveType type) => curves.TryGetValue(type, out var curve) ? curve : null;

@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine core (UnityEngine): not the real thing. Objects, components, the
 // lifecycle messages, coroutines, time, screen, application and logging, small but real; the StandIn
-// class at the end is the host's side that runs the frames.
+// class in StandIn.cs is the host's side that runs the frames.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -72,7 +72,6 @@ namespace UnityEngine
         public string tag = "Untagged";
         public int layer;
 
-        public GameObject() : this("New Game Object") { }
         public GameObject(string name, params Type[] components)
         {
             this.name = name;
@@ -83,7 +82,6 @@ namespace UnityEngine
         }
 
         public Transform transform { get; internal set; }
-        public GameObject gameObject => this;
         public bool activeSelf => selfActive;
         public bool activeInHierarchy => selfActive && !destroyed && (transform.parent == null || transform.parent.gameObject.activeInHierarchy);
 
@@ -149,7 +147,6 @@ namespace UnityEngine
         public GameObject gameObject { get; internal set; }
         public Transform transform => gameObject.transform;
         public override string name { get => gameObject.name; set => gameObject.name = value; }
-        public string tag { get => gameObject.tag; set => gameObject.tag = value; }
         public T GetComponent<T>() => gameObject.GetComponent<T>();
         public T[] GetComponents<T>() => gameObject.GetComponents<T>();
         public T[] GetComponentsInChildren<T>() => gameObject.GetComponentsInChildren<T>();
@@ -177,7 +174,6 @@ namespace UnityEngine
         }
 
         public Vector3 localPosition { get => localPositionValue; set => localPositionValue = value; }
-        public Quaternion localRotation { get => localRotationValue; set => localRotationValue = value; }
         public Vector3 localScale { get => localScaleValue; set => localScaleValue = value; }
         public Vector3 lossyScale => parentTransform == null ? localScaleValue : Vector3.Scale(parentTransform.lossyScale, localScaleValue);
 
@@ -299,12 +295,6 @@ namespace UnityEngine
             coroutines.Add(coroutine);
             coroutine.Step();
             return coroutine;
-        }
-
-        public void StopCoroutine(Coroutine routine)
-        {
-            if (routine != null)
-                routine.done = true;
         }
 
         public void StopAllCoroutines() => coroutines.ForEach(c => c.done = true);
@@ -476,8 +466,6 @@ namespace UnityEngine
         public static float smoothDeltaTime { get; internal set; }
         public static float fixedDeltaTime { get; set; } = 0.02f;
         public static float timeScale { get; set; } = 1f;
-        public static float time => (float)StandIn.time;
-        public static float realtimeSinceStartup => (float)StandIn.realtime;
         public static int frameCount { get; internal set; }
     }
 

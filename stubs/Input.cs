@@ -20,13 +20,10 @@ namespace UnityEngine
         JoystickButton0 = 330, JoystickButton1, JoystickButton2, JoystickButton3, JoystickButton4, JoystickButton5, JoystickButton6, JoystickButton7
     }
 
-    public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
-
     public struct Touch
     {
         public int fingerId { get; set; }
         public Vector2 position { get; set; }
-        public TouchPhase phase { get; set; }
     }
 
     public static class Input
@@ -63,9 +60,9 @@ namespace UnityEngine
             switch (axisName)
             {
                 case "Horizontal":
-                    return Pair(KeyCode.D, KeyCode.A) + Pair(KeyCode.RightArrow, KeyCode.LeftArrow);
+                    return Mathf.Clamp(Pair(KeyCode.D, KeyCode.A) + Pair(KeyCode.RightArrow, KeyCode.LeftArrow), -1, 1);
                 case "Vertical":
-                    return Pair(KeyCode.W, KeyCode.S) + Pair(KeyCode.UpArrow, KeyCode.DownArrow);
+                    return Mathf.Clamp(Pair(KeyCode.W, KeyCode.S) + Pair(KeyCode.UpArrow, KeyCode.DownArrow), -1, 1);
                 case "Mouse X":
                     return mouseDelta.x * 0.1f;
                 case "Mouse Y":
@@ -77,7 +74,7 @@ namespace UnityEngine
             }
         }
 
-        static float Pair(KeyCode positive, KeyCode negative) => Mathf.Clamp((GetKey(positive) ? 1 : 0) - (GetKey(negative) ? 1 : 0), -1, 1);
+        static float Pair(KeyCode positive, KeyCode negative) => (GetKey(positive) ? 1 : 0) - (GetKey(negative) ? 1 : 0);
 
         internal static void SetControl(string device, string control, Vector2 value)
         {

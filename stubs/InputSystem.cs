@@ -72,11 +72,6 @@ namespace UnityEngine.InputSystem
                 foreach (var rebind in rebinds.ToList())
                     rebind.OnControl(path, value);
                 values[device + "/" + control] = value;
-                if (control == "position")
-                {
-                    var old = values.TryGetValue("mouse/delta", out var last) ? last : Vector2.zero;
-                    values["mouse/delta"] = value - old;
-                }
                 if (value.magnitude >= 0.5f)
                     foreach (var player in players.ToList())
                         player.UsedDevice(device);
@@ -130,16 +125,6 @@ namespace UnityEngine.InputSystem
         public Vector2Control position { get; } = new Vector2Control { path = "<Mouse>/position" };
     }
 
-    public class Keyboard : InputDevice
-    {
-        public static Keyboard current { get; } = new Keyboard { name = "Keyboard" };
-    }
-
-    public class Gamepad : InputDevice
-    {
-        public static Gamepad current { get; } = new Gamepad { name = "Gamepad" };
-    }
-
     public enum InputActionType { Value, Button, PassThrough }
 
     public enum InputActionPhase { Disabled, Waiting, Started, Performed, Canceled }
@@ -150,7 +135,6 @@ namespace UnityEngine.InputSystem
         public string id;
         public string path;
         public string overridePath;
-        public string groups;
         public string action;
         public bool isComposite;
         public bool isPartOfComposite;
@@ -315,7 +299,6 @@ namespace UnityEngine.InputSystem
         public string name { get; internal set; }
         public Guid id { get; internal set; }
         public InputActionAsset asset { get; internal set; }
-        public ReadOnlyArray<InputAction> actions => actionList.ToArray();
         public bool enabled => actionList.Any(a => a.enabled);
 
         public void Enable() => actionList.ForEach(a => a.Enable());
@@ -331,8 +314,6 @@ namespace UnityEngine.InputSystem
     {
         internal readonly List<InputActionMap> maps = new List<InputActionMap>();
         internal readonly List<(string name, string[] devices)> schemes = new List<(string, string[])>();
-
-        public ReadOnlyArray<InputActionMap> actionMaps => maps.ToArray();
 
         /// <summary>Reads the Input System's .inputactions JSON: maps with actions and bindings, and control schemes.</summary>
         public static InputActionAsset FromJson(string json)
@@ -425,11 +406,11 @@ namespace UnityEngine.InputSystem
     public static class InputActionRebindingExtensions
     {
         public static RebindingOperation PerformInteractiveRebinding(this InputAction action, int bindingIndex = -1) =>
-            new RebindingOperation(action, bindingIndex >= 0 ? bindingIndex : action.bindingList.FindIndex(b => !b.isComposite && !b.isPartOfComposite));
+            new RebindingOperation(action, bindingIndex);
 
         /// <summary>
         /// Listens for the next pressed control that is not excluded; after a match it waits for a better
-        /// one, then writes it as the binding's override.
+        /// one, then writes it as the override of the given binding, or of every binding of the action.
         /// </summary>
         public sealed class RebindingOperation : IDisposable
         {
@@ -439,7 +420,6 @@ namespace UnityEngine.InputSystem
             string cancelPath;
             float waitForAnother;
             Action<RebindingOperation> onComplete;
-            Action<RebindingOperation> onCancel;
             string candidate;
             double candidateTime;
 
@@ -448,10 +428,6 @@ namespace UnityEngine.InputSystem
                 targetAction = action;
                 this.bindingIndex = bindingIndex;
             }
-
-            public InputAction action => targetAction;
-            public bool completed { get; private set; }
-            public bool canceled { get; private set; }
 
             public RebindingOperation WithControlsExcluding(string path)
             {
@@ -477,12 +453,6 @@ namespace UnityEngine.InputSystem
                 return this;
             }
 
-            public RebindingOperation OnCancel(Action<RebindingOperation> callback)
-            {
-                onCancel = callback;
-                return this;
-            }
-
             public RebindingOperation Start()
             {
                 if (targetAction.enabled)
@@ -499,9 +469,7 @@ namespace UnityEngine.InputSystem
                     return;
                 if (cancelPath != null && InputSystem.Matches(cancelPath, path))
                 {
-                    canceled = true;
                     Dispose();
-                    onCancel?.Invoke(this);
                     return;
                 }
                 if (excluded.Any(e => InputSystem.Matches(e, path)))
@@ -514,8 +482,8 @@ namespace UnityEngine.InputSystem
             {
                 if (candidate == null || StandIn.realtime - candidateTime < waitForAnother)
                     return;
-                targetAction.bindingList[bindingIndex].overridePath = candidate;
-                completed = true;
+                foreach (var binding in bindingIndex >= 0 ? new[] { targetAction.bindingList[bindingIndex] } : targetAction.bindingList.ToArray())
+                    binding.overridePath = candidate;
                 Dispose();
                 onComplete?.Invoke(this);
             }
@@ -533,7 +501,6 @@ namespace UnityEngine.InputSystem
         public DeviceLostEvent deviceLostEvent { get; } = new DeviceLostEvent();
         public DeviceRegainedEvent deviceRegainedEvent { get; } = new DeviceRegainedEvent();
         public ControlsChangedEvent controlsChangedEvent { get; } = new ControlsChangedEvent();
-        public bool inputIsActive => current != null && current.enabled;
 
         /// <summary>Switching disables the old map and enables the new one.</summary>
         public InputActionMap currentActionMap
@@ -618,7 +585,6 @@ namespace UnityEngine.InputSystem.Utilities
     {
         readonly TValue[] array;
         public ReadOnlyArray(TValue[] array) => this.array = array;
-        public int Count => array?.Length ?? 0;
         public TValue this[int index] => array[index];
         public static implicit operator ReadOnlyArray<TValue>(TValue[] array) => new ReadOnlyArray<TValue>(array);
         public IEnumerator<TValue> GetEnumerator() => ((IEnumerable<TValue>)(array ?? Array.Empty<TValue>())).GetEnumerator();

@@ -25,12 +25,10 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public bool isKinematic;
-        public bool useGravity = true;
     }
 
     public class Rigidbody2D : Component
     {
-        public bool isKinematic;
     }
 
     public abstract class Collider : Behaviour

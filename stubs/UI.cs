@@ -14,7 +14,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) => listeners.Add(call);
-        public void RemoveListener(UnityAction call) => listeners.Remove(call);
         public void Invoke() => listeners.ToList().ForEach(l => l());
     }
 
@@ -22,7 +21,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) => listeners.Add(call);
-        public void RemoveListener(UnityAction<T0> call) => listeners.Remove(call);
         public void Invoke(T0 arg0) => listeners.ToList().ForEach(l => l(arg0));
     }
 }
@@ -38,7 +36,6 @@ namespace UnityEngine
     {
         public GUIStyle label { get; } = new GUIStyle();
         public GUIStyle textField { get; } = new GUIStyle();
-        public GUIStyle box { get; } = new GUIStyle();
     }
 
     /// <summary>Records each call in StandIn.gui; TextField hands back what the host typed.</summary>

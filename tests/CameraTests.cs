@@ -102,7 +102,6 @@ public class CameraTests : SceneTest
 
         Assert.False(Brain.IsBlending);
         Assert.True(Near(new Vector3(0, 0, -10), Camera.main.transform.position));
-        Assert.Equal(Camera.main.transform.rotation.eulerAngles, Find("Billboard").transform.rotation.eulerAngles);
     }
 
     [Fact]
@@ -175,6 +174,8 @@ public class CameraTests : SceneTest
         Frames(10);
         Assert.Equal(15f, player.eulerAngles.y, 1);
         Assert.True(Near(player.position - Camera.main.transform.forward * 6, Camera.main.transform.position));
+        Assert.True(Camera.main.transform.forward.x > 0.2f);
+        Assert.True(Near(Camera.main.transform.forward, Find("Billboard").transform.forward));
     }
 
     Transform StartCinematic(System.Action<CameraCinematicData> shotA)

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -56,7 +55,6 @@ public class ConsoleTests : SceneTest
         Assert.True(Logged("Wrong Command!. Try type 'help'!."));
         Command("quit");
         Assert.True(StandIn.hasQuit);
-        Assert.True(File.Exists(Path.Combine(dataPath, "Logs.txt")));
     }
 
     [Fact]

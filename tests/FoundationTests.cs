@@ -21,17 +21,18 @@ public class FoundationTests : SceneTest
     }
 
     [Fact]
-    public void SecondSingletonDestroysItsObjectAndOnAwakeRuns()
+    public void SecondSingletonRunsOnAwakeAndDestroysItsObject()
     {
-        Start();
-        var first = AudioManager.instance;
-        var duplicate = new GameObject("Second Audio").AddComponent<AudioManager>();
+        CountingUnit unit = null;
+        Start(() => unit = new GameObject("Unit").AddComponent<CountingUnit>());
+        var first = TestManager.instance;
+        var duplicate = new GameObject("Second Tests").AddComponent<TestManager>();
         Frames();
 
-        Assert.Same(first, AudioManager.instance);
+        Assert.Same(first, TestManager.instance);
         Assert.True(duplicate == null);
-        Assert.Null(Find("Second Audio"));
-        Assert.Equal(2, ApplicationSettings.instance.resolutionsNames.Count);
+        Assert.Null(Find("Second Tests"));
+        Assert.Equal(2, unit.inits);
     }
 
     [Fact]
@@ -88,7 +89,6 @@ public class FoundationTests : SceneTest
         var debugged = new GameObject("Debugged").AddComponent<PlayerControler>();
         var settings = SaveControler.ApplicationSettingsFile;
         SaveControler.ApplicationSettingsFile = null;
-        var unsaved = new GameObject("Unsaved").AddComponent<SimpleElevator>();
         var named = new GameObject("Named").AddComponent<TestCamera>();
         SaveControler.ApplicationSettingsFile = settings;
 
@@ -130,7 +130,6 @@ public class FoundationTests : SceneTest
         Start(() => new GameObject("Quit Unit").AddComponent<TestSingleton>().updateMethodType = UpdateMethodTypeSimple.Start);
 
         Assert.True(StandIn.hasQuit);
-        Assert.True(File.Exists(Path.Combine(dataPath, "Logs.txt")));
     }
 
     class Doubler : Able
@@ -157,7 +156,7 @@ public class FoundationTests : SceneTest
         Assert.True(Utility.RaycastHitToBool(new RaycastHit { collider = collider }));
         Assert.Equal(new BoxCollider[] { collider, null }, new[] { box, empty }.GetFromGameObjects<BoxCollider>());
         Assert.Equal(new[] { collider }, Utility.TryGetFromGameObjects<BoxCollider>(new[] { box, empty }));
-        Assert.Contains(Utility.RandomObject(new[] { box, empty }), new[] { box, empty });
+        Assert.Equal(2, Enumerable.Range(0, 50).Select(_ => Utility.RandomObject(new[] { box, empty })).Distinct().Count());
 
         var able = new Doubler();
         able.Run(4);

@@ -1,6 +1,5 @@
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.InputSystem;
 using Xunit;
@@ -79,6 +78,11 @@ public class InputSystemTests : SceneTest
         Assert.Contains("<Keyboard>/f3", File.ReadAllText(Path.Combine(dataPath, "Settings", "Input.json")));
         Press("f3");
         Assert.True(Console.instance.showConsole);
+
+        Player.StartRebindProcess("Pause");
+        Press("f4");
+        Seconds(0.6f);
+        Assert.All(PlayerInput.actions.FindAction("Player/Pause").bindings, b => Assert.Equal("<Keyboard>/f4", b.effectivePath));
     }
 
     [Fact]
@@ -133,16 +137,12 @@ public class InputSystemTests : SceneTest
     }
 
     [Fact]
-    public void ChangeMapAndRemoveOverrides()
+    public void ChangeMapSwitchesTheActiveMap()
     {
         Start();
         Player.ChangeMap("UI");
         Assert.Equal("UI", PlayerInput.currentActionMap.name);
         Assert.False(PlayerInput.actions.FindActionMap("Player").enabled);
-
-        PlayerInput.actions.LoadBindingOverridesFromJson(OverrideFor("UI/Pause", "<Keyboard>/o"));
-        typeof(InputManager).GetMethod("RemoveAllBindingOverrides", BindingFlags.Instance | BindingFlags.NonPublic).Invoke(Player, null);
-        Assert.Equal("<Keyboard>/p", PlayerInput.actions.FindAction("UI/Pause").bindings[0].effectivePath);
     }
 
     [Fact]

@@ -133,11 +133,13 @@ public class OldInputTests : SceneTest
         var walker = Find("Walker").transform;
         Assert.Equal(-89.5f, walker.position.y, 3);
         StandIn.Press("d");
+        StandIn.Press("rightArrow");
         Seconds(0.5f);
         StandIn.Release("d");
+        StandIn.Release("rightArrow");
         Frames();
         Assert.Equal(10.5f, Vector3.Distance(walker.position, new Vector3(0, -100, 0)), 3);
-        Assert.True(walker.position.x > 1);
+        Assert.InRange(walker.position.x, 2, 3);
         Assert.Equal(0, Vector3.Dot(walker.forward, walker.up), 3);
         Assert.True(((walker.position - new Vector3(0, -100, 0)).normalized - walker.up).magnitude < 1e-3f);
     }
