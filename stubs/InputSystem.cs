@@ -370,7 +370,7 @@ namespace UnityEngine.InputSystem
         /// <summary>Only bindings with an override are written: {"bindings":[...]}.</summary>
         public string SaveBindingOverridesAsJson()
         {
-            var list = maps.SelectMany(m => m.actionList).SelectMany(a => a.bindingList.Where(b => b.overridePath != null)
+            var list = this.SelectMany(a => a.bindingList.Where(b => b.overridePath != null)
                 .Select(b => new { action = a.actionMap.name + "/" + a.name, id = b.id, path = b.overridePath, interactions = "", processors = "" }));
             return JsonSerializer.Serialize(new { bindings = list }, new JsonSerializerOptions { Encoder = System.Text.Encodings.Web.JavaScriptEncoder.UnsafeRelaxedJsonEscaping });
         }
@@ -382,7 +382,7 @@ namespace UnityEngine.InputSystem
                 RemoveAllBindingOverrides();
             foreach (var entry in entries)
             {
-                var binding = maps.SelectMany(m => m.actionList).SelectMany(a => a.bindingList).FirstOrDefault(b => b.id == (string)entry["id"]);
+                var binding = this.SelectMany(a => a.bindingList).FirstOrDefault(b => b.id == (string)entry["id"]);
                 if (binding != null)
                     binding.overridePath = (string)entry["path"];
             }
@@ -405,17 +405,15 @@ namespace UnityEngine.InputSystem
 
     public static class InputActionRebindingExtensions
     {
-        public static RebindingOperation PerformInteractiveRebinding(this InputAction action, int bindingIndex = -1) =>
-            new RebindingOperation(action, bindingIndex);
+        public static RebindingOperation PerformInteractiveRebinding(this InputAction action) => new RebindingOperation(action);
 
         /// <summary>
         /// Listens for the next pressed control that is not excluded; after a match it waits for a better
-        /// one, then writes it as the override of the given binding, or of every binding of the action.
+        /// one, then writes it as the override of every binding of the action.
         /// </summary>
         public sealed class RebindingOperation : IDisposable
         {
             readonly InputAction targetAction;
-            readonly int bindingIndex;
             readonly List<string> excluded = new List<string>();
             string cancelPath;
             float waitForAnother;
@@ -423,11 +421,7 @@ namespace UnityEngine.InputSystem
             string candidate;
             double candidateTime;
 
-            internal RebindingOperation(InputAction action, int bindingIndex)
-            {
-                targetAction = action;
-                this.bindingIndex = bindingIndex;
-            }
+            internal RebindingOperation(InputAction action) => targetAction = action;
 
             public RebindingOperation WithControlsExcluding(string path)
             {
@@ -482,8 +476,7 @@ namespace UnityEngine.InputSystem
             {
                 if (candidate == null || StandIn.realtime - candidateTime < waitForAnother)
                     return;
-                foreach (var binding in bindingIndex >= 0 ? new[] { targetAction.bindingList[bindingIndex] } : targetAction.bindingList.ToArray())
-                    binding.overridePath = candidate;
+                targetAction.bindingList.ForEach(binding => binding.overridePath = candidate);
                 Dispose();
                 onComplete?.Invoke(this);
             }
