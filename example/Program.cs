@@ -27,6 +27,7 @@ public static class DemoScene
         Directory.CreateDirectory(dataPath);
         Start(dataPath);
         int printed = 0;
+        var labels = new List<string>();
         void Frames(int count)
         {
             for (int i = 0; i < count && !StandIn.hasQuit; i++)
@@ -34,6 +35,11 @@ public static class DemoScene
             foreach (var line in Logger.getLogs.Skip(printed).Where(l => l != Logger.enterVal))
                 System.Console.WriteLine(line);
             printed = Logger.logStack;
+            // GUI labels new in the last frame that are not log lines, such as the console's help list.
+            var drawn = StandIn.gui.Where(g => g.kind == "Label" && !Logger.getLogs.Contains(g.text)).Select(g => g.text).ToList();
+            foreach (var label in drawn.Except(labels))
+                System.Console.WriteLine(label);
+            labels = drawn;
         }
         Frames(2);
         string input;

@@ -10,12 +10,13 @@ public class FoundationTests : SceneTest
     {
         var output = new StringWriter();
         System.Console.SetOut(output);
-        System.Console.SetIn(new StringReader("press backquote\ntestintcommand 7\nwait 0.1\n"));
+        System.Console.SetIn(new StringReader("press backquote\ntestintcommand 7\nhelp\nwait 0.1\n"));
         DemoScene.Main(new[] { dataPath });
         System.Console.SetOut(new StreamWriter(System.Console.OpenStandardOutput()) { AutoFlush = true });
 
         Assert.Contains("Console Open", output.ToString());
         Assert.Contains("TEST LOG INT; 7", output.ToString());
+        Assert.Contains("help - Shows all Commands", output.ToString());
         Assert.True(StandIn.hasQuit);
         Assert.StartsWith("Log Date: ", File.ReadLines(Path.Combine(dataPath, "Logs.txt")).First());
     }
