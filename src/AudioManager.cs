@@ -56,7 +56,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
 
     void Start()
     {
-        instacesOfAudio = new Dictionary<int, GameObject>();
+        // The registry is not replaced here, so sounds played before this Start stay registered.
         SetMasterVolume(masterVolume);
         SetVolume(musicVolume, MixingGroup.MusicGroup);
         SetVolume(sfxVolume, MixingGroup.SFXGroup);
@@ -78,8 +78,8 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
     }
 
     /// <summary>
-    /// Non-looping sounds are destroyed after the clip length. Looping sounds stay until a Stop
-    /// method removes them.
+    /// Non-looping sounds are destroyed once the clip has played at its pitch. Looping sounds stay
+    /// until a Stop method removes them.
     /// </summary>
     public void Play(string soundName)
     {
@@ -87,7 +87,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         AudioSource audioSource = CreateAudioSource(audioSound);
         audioSource.Play();
         if(!audioSound.loop)
-            Destroy(audioSource.gameObject.GetInstanceID(), audioSource.clip.length);
+            Destroy(audioSource.gameObject.GetInstanceID(), audioSource.clip.length / audioSource.pitch);
     }
 
     /// <summary>
@@ -102,7 +102,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         audioSource.Play();
         volumeControl.PlayEffect(audioEffects);
         if(!audioSound.loop)
-            Destroy(audioSource.gameObject.GetInstanceID(), audioSource.clip.length);
+            Destroy(audioSource.gameObject.GetInstanceID(), audioSource.clip.length / audioSource.pitch);
     }
 
     public void PlayWithEffects(string soundName, AudioEffects[] audioEffects)
@@ -113,7 +113,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         audioSource.Play();
         volumeControl.PlayEffect(audioEffects);
         if(!audioSound.loop)
-            Destroy(audioSource.gameObject.GetInstanceID(), audioSource.clip.length);
+            Destroy(audioSource.gameObject.GetInstanceID(), audioSource.clip.length / audioSource.pitch);
     }
 
     /// <summary>
@@ -128,7 +128,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         audioSource.PlayDelayed(delayTime);
         volumeControl.PlayEffect(audioEffects);
         if(!audioSound.loop)
-            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length);
+            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length / audioSource.pitch);
     }
 
     public void PlayWithEffectsDelayed(string soundName, AudioEffects[] audioEffects, float delayTime)
@@ -139,7 +139,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         audioSource.PlayDelayed(delayTime);
         volumeControl.PlayEffect(audioEffects);
         if(!audioSound.loop)
-            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length);
+            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length / audioSource.pitch);
     }
 
     /// <summary>
@@ -155,7 +155,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         audioSource.PlayDelayed(delayTime);
         volumeControl.PlayEffect(audioEffects);
         if(!audioSound.loop)
-            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length);
+            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length / audioSource.pitch);
     }
 
     public void PlayWithEffectsDelayed(string soundName, AudioEffects[] audioEffects, float delayTime, out GameObject obj)
@@ -167,7 +167,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         audioSource.PlayDelayed(delayTime);
         volumeControl.PlayEffect(audioEffects);
         if(!audioSound.loop)
-            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length);
+            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length / audioSource.pitch);
     }
 
     public void Play(string soundName, out GameObject obj)
@@ -177,7 +177,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         obj = audioSource.gameObject;
         audioSource.Play();
         if(!audioSound.loop)
-            Destroy(audioSource.gameObject.GetInstanceID(), audioSource.clip.length);
+            Destroy(audioSource.gameObject.GetInstanceID(), audioSource.clip.length / audioSource.pitch);
     }
 
     public void PlayDelayed(string soundName, float delayTime)
@@ -186,7 +186,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         AudioSource audioSource = CreateAudioSource(audioSound);
         audioSource.PlayDelayed(delayTime);
         if(!audioSound.loop)
-            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length);
+            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length / audioSource.pitch);
     }
 
     public void PlayDelayed(string soundName, float delayTime , out GameObject obj)
@@ -196,7 +196,7 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         obj = audioSource.gameObject;
         audioSource.PlayDelayed(delayTime);
         if(!audioSound.loop)
-            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length);
+            Destroy(audioSource.gameObject.GetInstanceID(), delayTime + audioSource.clip.length / audioSource.pitch);
     }
 
     /// <summary>

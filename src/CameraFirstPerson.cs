@@ -32,14 +32,14 @@ public class CameraFirstPerson : CameraCore, ICameraExtendAfterUpdate
 
     public bool afterUpdate => true;
 
-    InputAction.CallbackContext v;
+    bool lookAroundCanceled;
 
     /// <summary>
-    /// The context is kept so UpdateCamera can detect a cancel after the event has passed.
+    /// The cancel is kept as a flag, because a kept context reads the action's live phase; the next
+    /// UpdateCamera sees it once.
     /// </summary>
     public void OnLookAround(InputAction.CallbackContext value)
     {
-        v = value;
         if (value.performed)
         {
             lookAround = true;
@@ -47,6 +47,7 @@ public class CameraFirstPerson : CameraCore, ICameraExtendAfterUpdate
         if (value.canceled)
         {
             lookAround = false;
+            lookAroundCanceled = true;
         }
     }
 
@@ -106,8 +107,10 @@ public class CameraFirstPerson : CameraCore, ICameraExtendAfterUpdate
         // Skips the snap-back and model turning while the brain is blending between cameras.
         if (CameraManager.instance.brain.IsBlending) return true;
 
-        // On release, yaw returns to the model's heading saved before the hold.
-        if (this.v.canceled && useFpsLookAround && transform.eulerAngles.y != modelOrigin.transform.eulerAngles.y)
+        // On release, yaw returns once to the model's heading saved before the hold.
+        bool canceled = lookAroundCanceled;
+        lookAroundCanceled = false;
+        if (canceled && useFpsLookAround && transform.eulerAngles.y != modelOrigin.transform.eulerAngles.y)
         {
             cinemachinePOV.m_HorizontalAxis.Value = lastYRotation;
 
@@ -121,7 +124,7 @@ public class CameraFirstPerson : CameraCore, ICameraExtendAfterUpdate
         }
 
         // In free look the model turns to match the main camera's yaw.
-        if (!this.v.canceled && !lookAround)
+        if (!canceled && !lookAround)
         {
             var modelRotation = modelOrigin.eulerAngles;
             modelRotation.y = Camera.main.transform.eulerAngles.y;

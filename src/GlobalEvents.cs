@@ -21,7 +21,12 @@ public class GlobalEvents : StaticMonoBehavoir<GlobalEvents>
         }
         if (useFreeID)
         {
-            int freeID = events.Count - 2;
+            // The first id from the list's count up that no event has.
+            int freeID = events.Count;
+            while (events.Exists(item => item.eventID == freeID))
+            {
+                freeID++;
+            }
             eventComponent.eventID = freeID;
             IDebuger.Print($"Created Event on ID {freeID}");
         }
@@ -40,7 +45,9 @@ public class GlobalEvents : StaticMonoBehavoir<GlobalEvents>
                     IEventLoop loopEvent = (IEventLoop)item;
                     if (loopEvent.isLoopEvent)
                     {
-                        ExecuteEvent(id);
+                        // The next run waits a frame, so a loop that stays on does not overflow the
+                        // stack.
+                        ExecuteEvent(id, 0);
                     }
                 }
                 if (item is IEventSingle)

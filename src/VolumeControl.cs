@@ -238,11 +238,11 @@ public class VolumeControl : AdwancedMonoBehavoir
     private IEnumerator endFadeOn()
     {
         isFadeEnd = true;
-        // Starts the fade 2 s before the clip ends. Clips shorter than 2 s give a negative wait,
-        // so the fade starts almost at once.
-        yield return new WaitForSeconds(thisSource.clip.length - 2);
-        float speed = 0.002f;
-        for(float i = baseVolume; i > 0; i -= speed)
+        // Starts the fade 2 s before the clip, played at its pitch, ends and reaches 0 at the end.
+        // Clips shorter than 2 s give a negative wait, so the fade starts almost at once.
+        yield return new WaitForSeconds(thisSource.clip.length / thisSource.pitch - 2);
+        float speed = baseVolume / 2;
+        for(float i = baseVolume; i > 0; i -= speed * Time.deltaTime)
         {
             thisSource.volume = i;
             yield return null;

@@ -480,14 +480,16 @@ namespace UnityEngine
     public static class Screen
     {
         public static Resolution[] resolutions { get; internal set; } = Array.Empty<Resolution>();
-        public static Resolution currentResolution { get; internal set; }
+        internal static Resolution desktop, window;
+        /// <summary>As in Unity: the set mode in full screen, the desktop's mode in a window.</summary>
+        public static Resolution currentResolution => fullScreen ? window : desktop;
         public static bool fullScreen { get; set; } = true;
-        public static int width => currentResolution.width;
-        public static int height => currentResolution.height;
+        public static int width => window.width;
+        public static int height => window.height;
 
         public static void SetResolution(int width, int height, bool fullscreen, int preferredRefreshRate)
         {
-            currentResolution = new Resolution { width = width, height = height, refreshRate = preferredRefreshRate };
+            window = new Resolution { width = width, height = height, refreshRate = preferredRefreshRate };
             fullScreen = fullscreen;
         }
     }

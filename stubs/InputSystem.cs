@@ -161,7 +161,8 @@ namespace UnityEngine.InputSystem
         public struct CallbackContext
         {
             public InputAction action { get; internal set; }
-            public InputActionPhase phase { get; internal set; }
+            /// <summary>As in Unity, the action's live phase, not the one the callback was fired with.</summary>
+            public InputActionPhase phase => action == null ? InputActionPhase.Disabled : action.phase;
             public bool started => phase == InputActionPhase.Started;
             public bool performed => phase == InputActionPhase.Performed;
             public bool canceled => phase == InputActionPhase.Canceled;
@@ -277,7 +278,7 @@ namespace UnityEngine.InputSystem
             phase = newPhase;
             if (callbacks == null)
                 return;
-            var context = new CallbackContext { action = this, phase = newPhase };
+            var context = new CallbackContext { action = this };
             foreach (Action<CallbackContext> callback in callbacks.GetInvocationList())
             {
                 try

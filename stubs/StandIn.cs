@@ -38,7 +38,7 @@ namespace UnityEngine
         public static void SetDisplay(params Resolution[] modes)
         {
             Screen.resolutions = modes;
-            Screen.currentResolution = modes.Last();
+            Screen.desktop = Screen.window = modes.Last();
         }
 
         /// <summary>Presses a control: an Input System path such as "&lt;Keyboard&gt;/a", or a keyboard key name.</summary>

@@ -4,6 +4,11 @@ using Xunit;
 
 public class AudioTests : SceneTest
 {
+    class EarlyPlayer : MonoBehaviour
+    {
+        void Awake() => AudioManager.instance.Play("Click");
+    }
+
     [Fact]
     public void PlayBuildsRoutesAndDestroysTheSoundObject()
     {
@@ -24,11 +29,27 @@ public class AudioTests : SceneTest
         Seconds(0.1f);
         Assert.Null(Find("Click"));
 
+        AudioManager.instance.AudioSoundCollection.AudioSounds[1].pitch = 0.5f;
+        AudioManager.instance.Play("Click");
+        Seconds(0.95f);
+        Assert.NotNull(Find("Click"));
+        Seconds(0.1f);
+        Assert.Null(Find("Click"));
+
         AudioManager.instance.Play("Nothing like it");
         Frames();
         Assert.Equal("Master/Music", Find("Theme").GetComponent<AudioSource>().outputAudioMixerGroup.name);
         Seconds(5);
         Assert.True(Find("Theme").GetComponent<AudioSource>().isPlaying);
+    }
+
+    [Fact]
+    public void SoundPlayedBeforeTheManagerStartsIsStillDestroyed()
+    {
+        Start(() => new GameObject("Early").AddComponent<EarlyPlayer>());
+        Assert.NotNull(Find("Click"));
+        Seconds(0.5f);
+        Assert.Null(Find("Click"));
     }
 
     [Fact]
@@ -85,7 +106,13 @@ public class AudioTests : SceneTest
         click.GetComponent<VolumeControl>().PlayEffect(AudioEffects.EndFadeOn);
         click.GetComponent<VolumeControl>().PlayEffect(AudioEffects.EndFadeOn);
         Frames(2);
-        Assert.Equal(0.998f, source.volume, 3);
+        Assert.Equal(1 - 1 / 120f, source.volume, 3);
+
+        AudioManager.instance.AudioSoundCollection.AudioSounds[0].loop = false;
+        AudioManager.instance.PlayWithEffectDelayed("Theme", AudioEffects.EndFadeOn, 0, out GameObject endingTheme);
+        var ending = endingTheme.GetComponent<AudioSource>();
+        Seconds(3.9f);
+        Assert.InRange(ending.volume, 0.01f, 0.06f);
     }
 
     [Fact]

@@ -160,6 +160,9 @@ public class CameraTests : SceneTest
         Frames(2);
         Assert.Equal(10f, pov.m_HorizontalAxis.Value, 2);
         Assert.Equal(10f, model.eulerAngles.y, 1);
+        StandIn.MoveMouse(new Vector2(1490, 540));
+        Frames(3);
+        Assert.Equal(30f, model.eulerAngles.y, 1);
     }
 
     [Fact]

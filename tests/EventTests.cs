@@ -19,6 +19,11 @@ public class EventTests : SceneTest
         public bool isLoopEvent => runs < 3;
     }
 
+    class EndlessLoopEvent : EventGlobalComponent, IEventLoop
+    {
+        public EndlessLoopEvent() : base(7) { }
+    }
+
     class Doubling : EventCore, IEventMultiple
     {
         public void ChangeValue(ref float value) => value *= 2;
@@ -36,11 +41,13 @@ public class EventTests : SceneTest
     {
         ExtraEvent extra = null;
         LoopEvent loop = null;
+        int endlessRuns = 0;
         Start(() =>
         {
             extra = Event<ExtraEvent>("Extra");
             loop = Event<LoopEvent>("Loop");
             loop.ThisEvent.AddListener(() => loop.runs++);
+            Event<EndlessLoopEvent>("Endless").ThisEvent.AddListener(() => endlessRuns++);
         });
         OpenConsole();
         Command("runevent 1");
@@ -48,7 +55,11 @@ public class EventTests : SceneTest
         Command("runevent 2");
         Command("runevent 5");
         Command("runevent 6");
+        Command("runevent 7");
+        int runsBefore = endlessRuns;
+        Frames(5);
 
+        Assert.Equal(runsBefore + 5, endlessRuns);
         Assert.True(Logged("Global event 1 ran"));
         Assert.Single(NewLogs, l => l.Contains("Single event 2 ran"));
         Assert.Equal(1, extra.extras);
@@ -97,7 +108,7 @@ public class EventTests : SceneTest
         GlobalEvents.instance.CreateEvent(free, true);
 
         Assert.True(Logged("event already exist id: 1"));
-        Assert.Equal(1, free.eventID);
+        Assert.Equal(3, free.eventID);
     }
 
     [Fact]

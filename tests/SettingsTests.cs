@@ -44,7 +44,7 @@ public class SettingsTests : SceneTest
         Start();
 
         Assert.True(AdwancedMonoBehavoir.useLoggerInScripts);
-        Assert.Equal(720, Screen.currentResolution.height);
+        Assert.Equal(720, Screen.height);
         Assert.False(Screen.fullScreen);
         Assert.Equal(-11.44f, MixerValue("masterVol"), 2);
         Assert.Equal(-22.88f, MixerValue("musicVol"), 2);
