@@ -58,8 +58,8 @@ public class CameraCinematic : CameraCore
             {
                 NextCinematicCam();
 
-                // NextCinematicCam doesn't reset the timer itself, so it is cleared here. Other
-                // switches below keep the elapsed time.
+                // NextCinematicCam doesn't reset the timer itself, so it is cleared here and at the
+                // other switches below.
                 time = 0;
             }
 
@@ -114,6 +114,7 @@ public class CameraCinematic : CameraCore
                 if (Physics.CheckSphere(transform.position, currentCinematicData.detectZone * 2, currentCinematicData.detectMask))
                 {
                     NextCinematicCam();
+                    time = 0;
                 }
             }
 
@@ -122,6 +123,7 @@ public class CameraCinematic : CameraCore
             if (distance > currentCinematicData.maxCameraDistance | dis | distance < currentCinematicData.minCameraDistance)
             {
                 NextCinematicCam();
+                time = 0;
             }
         }
         return true;

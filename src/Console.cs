@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using UnityEngine.UI;
@@ -97,7 +98,7 @@ public class Console : StaticMonoBehavoir<Console>
     /// <summary>
     /// Tokens are split on single spaces. Contains is only a prefilter; the first token must equal
     /// the first word of commandId. Arguments come from the following tokens, and a missing or
-    /// unparsable argument throws here instead of reaching the wrong-command log.
+    /// unparsable argument reaches the wrong-command log.
     /// </summary>
     void HandleInput(string input)
     {
@@ -106,76 +107,84 @@ public class Console : StaticMonoBehavoir<Console>
         int i;
         bool isCorrectCommand = false;
 
-        for (i = 0; i < commnadList.Count; i++)
+        try
         {
-            var command = commnadList[i] as CommandBase;
-
-            if (input.Contains(command.commandId))
+            for (i = 0; i < commnadList.Count; i++)
             {
-                if (properties[0] == command.commandId.Split(' ')[0])
+                var command = commnadList[i] as CommandBase;
+
+                if (input.Contains(command.commandId))
                 {
-                    // The first matching entry in commnadList wins, because every branch breaks.
-                    if (commnadList[i] is Command)
+                    if (properties[0] == command.commandId.Split(' ')[0])
                     {
-                        (commnadList[i] as Command).Invoke();
-                        isCorrectCommand = true;
-                        break;
-                    }
-                    else if (commnadList[i] is Command<string>)
-                    {
-                        (commnadList[i] as Command<string>).Invoke(properties[1]);
-                        isCorrectCommand = true;
-                        break;
-                    }
-                    else if (commnadList[i] is Command<int>)
-                    {
-                        (commnadList[i] as Command<int>).Invoke(int.Parse(properties[1]));
-                        isCorrectCommand = true;
-                        break;
-                    }
-                    else if (commnadList[i] is Command<float>)
-                    {
-                        (commnadList[i] as Command<float>).Invoke(float.Parse(properties[1]));
-                        isCorrectCommand = true;
-                        break;
-                    }
-                    else if (commnadList[i] is Command<int, int>)
-                    {
-                        (commnadList[i] as Command<int, int>).Invoke(int.Parse(properties[1]),
-                            int.Parse(properties[2]));
-                        isCorrectCommand = true;
-                        break;
-                    }
-                    else if (commnadList[i] is Command<string, float>)
-                    {
-                        (commnadList[i] as Command<string, float>).Invoke(properties[1],
-                            float.Parse(properties[2]));
-                        isCorrectCommand = true;
-                        break;
-                    }
-                    else if (commnadList[i] is Command<string, int>)
-                    {
-                        (commnadList[i] as Command<string, int>).Invoke(properties[1],
-                            int.Parse(properties[2]));
-                        isCorrectCommand = true;
-                        break;
-                    }
-                    else if (commnadList[i] is Command<int, int, int>)
-                    {
-                        (commnadList[i] as Command<int, int, int>).Invoke(int.Parse(properties[1]),
-                            int.Parse(properties[2]), int.Parse(properties[3]));
-                        isCorrectCommand = true;
-                        break;
-                    }
-                    else if (commnadList[i] is Command<int, int, int, int>)
-                    {
-                        (commnadList[i] as Command<int, int, int, int>).Invoke(int.Parse(properties[1]),
-                            int.Parse(properties[2]), int.Parse(properties[3]), int.Parse(properties[4]));
-                        isCorrectCommand = true;
-                        break;
+                        // The first matching entry in commnadList wins, because every branch breaks.
+                        if (commnadList[i] is Command)
+                        {
+                            (commnadList[i] as Command).Invoke();
+                            isCorrectCommand = true;
+                            break;
+                        }
+                        else if (commnadList[i] is Command<string>)
+                        {
+                            (commnadList[i] as Command<string>).Invoke(properties[1]);
+                            isCorrectCommand = true;
+                            break;
+                        }
+                        else if (commnadList[i] is Command<int>)
+                        {
+                            (commnadList[i] as Command<int>).Invoke(int.Parse(properties[1]));
+                            isCorrectCommand = true;
+                            break;
+                        }
+                        else if (commnadList[i] is Command<float>)
+                        {
+                            (commnadList[i] as Command<float>).Invoke(float.Parse(properties[1], CultureInfo.InvariantCulture));
+                            isCorrectCommand = true;
+                            break;
+                        }
+                        else if (commnadList[i] is Command<int, int>)
+                        {
+                            (commnadList[i] as Command<int, int>).Invoke(int.Parse(properties[1]),
+                                int.Parse(properties[2]));
+                            isCorrectCommand = true;
+                            break;
+                        }
+                        else if (commnadList[i] is Command<string, float>)
+                        {
+                            (commnadList[i] as Command<string, float>).Invoke(properties[1],
+                                float.Parse(properties[2], CultureInfo.InvariantCulture));
+                            isCorrectCommand = true;
+                            break;
+                        }
+                        else if (commnadList[i] is Command<string, int>)
+                        {
+                            (commnadList[i] as Command<string, int>).Invoke(properties[1],
+                                int.Parse(properties[2]));
+                            isCorrectCommand = true;
+                            break;
+                        }
+                        else if (commnadList[i] is Command<int, int, int>)
+                        {
+                            (commnadList[i] as Command<int, int, int>).Invoke(int.Parse(properties[1]),
+                                int.Parse(properties[2]), int.Parse(properties[3]));
+                            isCorrectCommand = true;
+                            break;
+                        }
+                        else if (commnadList[i] is Command<int, int, int, int>)
+                        {
+                            (commnadList[i] as Command<int, int, int, int>).Invoke(int.Parse(properties[1]),
+                                int.Parse(properties[2]), int.Parse(properties[3]), int.Parse(properties[4]));
+                            isCorrectCommand = true;
+                            break;
+                        }
                     }
                 }
             }
+        }
+        catch (Exception e) when (e is FormatException || e is IndexOutOfRangeException || e is OverflowException)
+        {
+            // A missing or unparsable argument leaves isCorrectCommand false, so it is logged as a
+            // wrong command below.
         }
 
         // Logs only when no command matched.

@@ -19,18 +19,18 @@ public class EventTrigger : AdwancedMonoBehavoir
     private EventCore eventBehavoir = null;
     public EventCore EventBehavoir { get => eventBehavoir; set => eventBehavoir = value; }
     /// <summary>
-    /// Adds a new collider on every call. eventMode picks 3D or 2D, and only the matching enter
-    /// callback fires.
+    /// Adds a new trigger collider on every call, so plain colliders entering it fire the enter
+    /// callback. eventMode picks 3D or 2D, and only the matching enter callback fires.
     /// </summary>
     internal protected virtual void InitTrigger()
     {
         if (eventMode == GraphicMode.M3D)
         {
-            gameObject.AddComponent<BoxCollider>();
+            gameObject.AddComponent<BoxCollider>().isTrigger = true;
         }
         else
         {
-            gameObject.AddComponent<BoxCollider2D>();
+            gameObject.AddComponent<BoxCollider2D>().isTrigger = true;
         }
     }
     void OnEventBehavoir()

@@ -144,8 +144,8 @@ public class InputManager : AdwancedMonoBehavoir
         // enabled action.
         ApplicationSettings.instance.focusedPlayerController.playerInput.actions.Disable();
         // Mouse position and delta are excluded so that pointer movement is not captured. Start, P
-        // and Escape cannot be bound, and Escape cancels. After a match, 0.5 s is allowed for a
-        // better one.
+        // and Escape cannot be bound, and Escape cancels, which ends the rebind as a match does. After
+        // a match, 0.5 s is allowed for a better one.
         rebindOperation = focusedInputAction.PerformInteractiveRebinding()
             .WithControlsExcluding("<Mouse>/position")
             .WithControlsExcluding("<Mouse>/delta")
@@ -154,18 +154,20 @@ public class InputManager : AdwancedMonoBehavoir
             .WithControlsExcluding("<Keyboard>/escape")
             .WithCancelingThrough("<Keyboard>/escape")
             .OnMatchWaitForAnother(0.5f)
-            .OnComplete(operation => RebindCompleted());
+            .OnComplete(operation => RebindCompleted())
+            .OnCancel(operation => RebindCompleted());
         rebindOperation.Start();
     }
     private InputAction focusedInputAction;
     private InputActionRebindingExtensions.RebindingOperation rebindOperation;
     private void RebindCompleted()
     {
-        // The operation is disposed before the actions are re-enabled. The overrides are then
+        // The operation is disposed before the current map's actions are re-enabled; enabling every
+        // map would fire keys bound in two maps, such as Pause, twice. The overrides are then
         // copied into the save and everything is written.
         rebindOperation.Dispose();
         rebindOperation = null;
-        ApplicationSettings.instance.focusedPlayerController.playerInput.actions.Enable();
+        ApplicationSettings.instance.focusedPlayerController.playerInput.currentActionMap.Enable();
         ApplicationSettings.instance.focusedPlayerController.SetOverridesBindings();
         SaveControler.SaveAll();
     }

@@ -13,7 +13,7 @@ public class ModuleSpawner : StaticMonoBehavoir<ModuleSpawner> {
 
     float x = 0f;
     public void Update() {
-        while (currentCount != maxModulesOnScene) {
+        while (currentCount < maxModulesOnScene) {
             SpawnModule();
         }
     }

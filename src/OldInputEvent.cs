@@ -10,7 +10,7 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
     public bool anyKey => Input.anyKey;
 
     public bool anyKeyDown => Input.anyKeyDown;
-    public bool anyKeyUp => (GetCurrentKeyPressed() != KeyCode.None) ? GetKeyUp(GetCurrentKeyPressed()) : false;
+    public bool anyKeyUp => System.Array.Exists((KeyCode[])System.Enum.GetValues(typeof(KeyCode)), GetKeyUp);
 
     protected override void OnEnable()
     {

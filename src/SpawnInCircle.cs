@@ -16,8 +16,8 @@ public class SpawnInCircle : MonoBehaviour
             var rot = transform.rotation;
             for(var i = 0; i < Amount; i++)
             {
-                int deg = Random.Range(0, 360);
-                Vector3 pos = new Vector3(Mathf.Cos(deg), 0, Mathf.Sin(deg));
+                float rad = Random.Range(0f, 360f) * Mathf.Deg2Rad;
+                Vector3 pos = new Vector3(Mathf.Cos(rad), 0, Mathf.Sin(rad));
                 // The square root of a uniform value spreads points evenly over the disc area
                 // instead of bunching them near the centre.
                 pos = currPos + pos * Mathf.Sqrt(Random.Range(0f, 1f)) * Radius;

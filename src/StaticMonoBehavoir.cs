@@ -21,12 +21,13 @@ public class StaticMonoBehavoir<T> : AdwancedMonoBehavoir where T : AdwancedMono
             IDebuger.Print(DebugType.Log, instance + " : " + name + "Currently Exists ");
 
             Destroy(gameObject);
+            // A duplicate is on its way out, so it skips OnAwake.
+            return;
         }
 
         //OnAwake
 
         var onAwake = this as IOnAwake;
-        // This also runs on duplicates, because Destroy only takes effect at the end of the frame.
         if (onAwake != null)
         {
             onAwake.OnAwake();

@@ -15,7 +15,7 @@ public abstract class TestUnit : AdwancedMonoBehavoir
     {
         return result;
     }
-    void SetResult(bool result)
+    protected internal void SetResult(bool result)
     {
         // Each false result adds one line to logStack, so repeated failures add repeated lines.
         if (!result) logStack.Add("value is false");

@@ -419,6 +419,7 @@ namespace UnityEngine.InputSystem
             string cancelPath;
             float waitForAnother;
             Action<RebindingOperation> onComplete;
+            Action<RebindingOperation> onCancel;
             string candidate;
             double candidateTime;
 
@@ -448,6 +449,12 @@ namespace UnityEngine.InputSystem
                 return this;
             }
 
+            public RebindingOperation OnCancel(Action<RebindingOperation> callback)
+            {
+                onCancel = callback;
+                return this;
+            }
+
             public RebindingOperation Start()
             {
                 if (targetAction.enabled)
@@ -465,6 +472,7 @@ namespace UnityEngine.InputSystem
                 if (cancelPath != null && InputSystem.Matches(cancelPath, path))
                 {
                     Dispose();
+                    onCancel?.Invoke(this);
                     return;
                 }
                 if (excluded.Any(e => InputSystem.Matches(e, path)))

@@ -53,6 +53,11 @@ public class ConsoleTests : SceneTest
         Assert.True(Logged("1 + 2 + 3 + 4 = 10"));
         Command("frobnicate");
         Assert.True(Logged("Wrong Command!. Try type 'help'!."));
+        Command("testintcommand");
+        Command("testintcommand x");
+        Assert.Equal(3, NewLogs.Count(l => l.Contains("Wrong Command!")));
+        Command("testintcommand 4");
+        Assert.True(Logged("TEST LOG INT; 4"));
         Command("quit");
         Assert.True(StandIn.hasQuit);
     }

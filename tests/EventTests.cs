@@ -133,9 +133,9 @@ public class EventTests : SceneTest
 
         var body = new GameObject("Body");
         body.transform.position = new Vector3(5, 0, 0);
-        body.AddComponent<BoxCollider>().isTrigger = true;
+        body.AddComponent<BoxCollider>();
         body.AddComponent<Rigidbody>();
-        body.AddComponent<BoxCollider2D>().isTrigger = true;
+        body.AddComponent<BoxCollider2D>();
         body.AddComponent<Rigidbody2D>();
         Frames(2);
         Assert.Equal(0, entered2D);

@@ -22,7 +22,7 @@ public class FoundationTests : SceneTest
     }
 
     [Fact]
-    public void SecondSingletonRunsOnAwakeAndDestroysItsObject()
+    public void SecondSingletonSkipsOnAwakeAndDestroysItsObject()
     {
         CountingUnit unit = null;
         Start(() => unit = new GameObject("Unit").AddComponent<CountingUnit>());
@@ -33,7 +33,7 @@ public class FoundationTests : SceneTest
         Assert.Same(first, TestManager.instance);
         Assert.True(duplicate == null);
         Assert.Null(Find("Second Tests"));
-        Assert.Equal(2, unit.inits);
+        Assert.Equal(1, unit.inits);
     }
 
     [Fact]

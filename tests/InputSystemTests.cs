@@ -60,7 +60,8 @@ public class InputSystemTests : SceneTest
         Press("escape");
         Seconds(1);
         Press("backquote");
-        Assert.False(Console.instance.showConsole);
+        Assert.True(Console.instance.showConsole);
+        Press("backquote");
 
         Player.StartRebindProcess("ToggleConsole");
         StandIn.MoveMouse(new Vector2(10, 10));

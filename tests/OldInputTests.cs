@@ -78,7 +78,7 @@ public class OldInputTests : SceneTest
         Assert.Equal(KeyCode.None, Events.GetCurrentKeyPressed());
         StandIn.Release("x");
         Frames();
-        Assert.True(Events.GetKeyUp(KeyCode.X));
+        Assert.True(Events.GetKeyUp(KeyCode.X) && Events.anyKeyUp);
         Assert.False(Events.anyKey);
 
         StandIn.MoveMouse(new Vector2(1060, 590));
@@ -142,5 +142,8 @@ public class OldInputTests : SceneTest
         Assert.InRange(walker.position.x, 2, 3);
         Assert.Equal(0, Vector3.Dot(walker.forward, walker.up), 3);
         Assert.True(((walker.position - new Vector3(0, -100, 0)).normalized - walker.up).magnitude < 1e-3f);
+        ModuleSpawner.instance.maxModulesOnScene = 2;
+        Frames();
+        Assert.Equal(4, modules.Count());
     }
 }
