@@ -104,7 +104,8 @@ public sealed class ApplicationSettings : StaticMonoBehavoir<ApplicationSettings
       SaveControler.ApplicationSettingsFile = new ApplicationSettingsFile()
       {
          isDebugMode = AdwancedMonoBehavoir.useLoggerInScripts,
-         // In windowed mode Screen.currentResolution is the desktop's, so the window's size is kept.
+         // In windowed mode Screen.currentResolution is the desktop's, so the window's size is
+         // kept.
          currentResolution = new Resolution { width = Screen.width, height = Screen.height, refreshRate = Screen.currentResolution.refreshRate },
          fullScreen = Screen.fullScreen,
          generalVolume = AudioManager.instance.MasterVolume,
