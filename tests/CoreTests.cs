@@ -3,7 +3,7 @@ using System.Linq;
 using UnityEngine;
 using Xunit;
 
-public class FoundationTests : SceneTest
+public class CoreTests : SceneTest
 {
     [Fact]
     public void ExampleStartsRunsInputAndQuitsAtEndOfInput()
