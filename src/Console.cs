@@ -118,61 +118,61 @@ public class Console : StaticMonoBehavoir<Console>
                     if (properties[0] == command.commandId.Split(' ')[0])
                     {
                         // The first matching entry in commnadList wins, because every branch breaks.
-                        if (commnadList[i] is Command)
+                        if (commnadList[i] is Command plainCommand)
                         {
-                            (commnadList[i] as Command).Invoke();
+                            plainCommand.Invoke();
                             isCorrectCommand = true;
                             break;
                         }
-                        else if (commnadList[i] is Command<string>)
+                        else if (commnadList[i] is Command<string> stringCommand)
                         {
-                            (commnadList[i] as Command<string>).Invoke(properties[1]);
+                            stringCommand.Invoke(properties[1]);
                             isCorrectCommand = true;
                             break;
                         }
-                        else if (commnadList[i] is Command<int>)
+                        else if (commnadList[i] is Command<int> intCommand)
                         {
-                            (commnadList[i] as Command<int>).Invoke(int.Parse(properties[1]));
+                            intCommand.Invoke(int.Parse(properties[1]));
                             isCorrectCommand = true;
                             break;
                         }
-                        else if (commnadList[i] is Command<float>)
+                        else if (commnadList[i] is Command<float> floatCommand)
                         {
-                            (commnadList[i] as Command<float>).Invoke(float.Parse(properties[1], CultureInfo.InvariantCulture));
+                            floatCommand.Invoke(float.Parse(properties[1], CultureInfo.InvariantCulture));
                             isCorrectCommand = true;
                             break;
                         }
-                        else if (commnadList[i] is Command<int, int>)
+                        else if (commnadList[i] is Command<int, int> twoIntCommand)
                         {
-                            (commnadList[i] as Command<int, int>).Invoke(int.Parse(properties[1]),
+                            twoIntCommand.Invoke(int.Parse(properties[1]),
                                 int.Parse(properties[2]));
                             isCorrectCommand = true;
                             break;
                         }
-                        else if (commnadList[i] is Command<string, float>)
+                        else if (commnadList[i] is Command<string, float> stringFloatCommand)
                         {
-                            (commnadList[i] as Command<string, float>).Invoke(properties[1],
+                            stringFloatCommand.Invoke(properties[1],
                                 float.Parse(properties[2], CultureInfo.InvariantCulture));
                             isCorrectCommand = true;
                             break;
                         }
-                        else if (commnadList[i] is Command<string, int>)
+                        else if (commnadList[i] is Command<string, int> stringIntCommand)
                         {
-                            (commnadList[i] as Command<string, int>).Invoke(properties[1],
+                            stringIntCommand.Invoke(properties[1],
                                 int.Parse(properties[2]));
                             isCorrectCommand = true;
                             break;
                         }
-                        else if (commnadList[i] is Command<int, int, int>)
+                        else if (commnadList[i] is Command<int, int, int> threeIntCommand)
                         {
-                            (commnadList[i] as Command<int, int, int>).Invoke(int.Parse(properties[1]),
+                            threeIntCommand.Invoke(int.Parse(properties[1]),
                                 int.Parse(properties[2]), int.Parse(properties[3]));
                             isCorrectCommand = true;
                             break;
                         }
-                        else if (commnadList[i] is Command<int, int, int, int>)
+                        else if (commnadList[i] is Command<int, int, int, int> fourIntCommand)
                         {
-                            (commnadList[i] as Command<int, int, int, int>).Invoke(int.Parse(properties[1]),
+                            fourIntCommand.Invoke(int.Parse(properties[1]),
                                 int.Parse(properties[2]), int.Parse(properties[3]), int.Parse(properties[4]));
                             isCorrectCommand = true;
                             break;
@@ -245,10 +245,8 @@ public class Console : StaticMonoBehavoir<Console>
             scrollLog = GUI.BeginScrollView(new Rect(0, y + 5, Screen.width, 140), scrollLog, viewport2);
             for (int i = 0; i < Logger.logStack; i++)
             {
-                var logs = Logger.getLogs;
-                string log = logs[i];
                 Rect labelRect = new Rect(5, y + (20 * i), viewport2.width - 100, 30);
-                GUI.Label(labelRect, log);
+                GUI.Label(labelRect, Logger.getLogs[i]);
             }
 
             GUI.EndScrollView();
@@ -258,7 +256,7 @@ public class Console : StaticMonoBehavoir<Console>
             // field that uses it.
             GUIStyle textfield = GUI.skin.textField;
             textfield.fontSize = 20;
-            GUI.backgroundColor = new Color(0.0f, 0.0f, 0.0f);
+            GUI.backgroundColor = Color.black;
             // The field sits directly under the 150 px log box.
             input = GUI.TextField(new Rect(0, y + 150, Screen.width, 40), input, textfield);
         }

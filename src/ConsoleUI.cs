@@ -71,20 +71,18 @@ public class ConsoleUI : UIView
         // countUI counts the lines already shown.
         if (countUI < Logger.logStack)
         {
-            GameObject console = Instantiate(textPrototype);
+            GameObject line = Instantiate(textPrototype);
 
-            console.SetActive(true);
+            line.SetActive(true);
 
-            console.transform.SetParent(commandUItext);
+            line.transform.SetParent(commandUItext);
 
-            TMP_Text text = console.GetComponent<TMP_Text>();
+            TMP_Text text = line.GetComponent<TMP_Text>();
 
-            var strings = Logger.getLogs;
-
-            text.text = strings[countUI];
+            text.text = Logger.getLogs[countUI];
 
             // Scale is reset to 1 after reparenting, because SetParent keeps the world transform.
-            console.GetComponent<RectTransform>().localScale = Vector3.one;
+            line.GetComponent<RectTransform>().localScale = Vector3.one;
 
             countUI++;
         }
@@ -92,21 +90,19 @@ public class ConsoleUI : UIView
         // Help entries are added the same way, one command per frame, until all are listed.
         if (countHelpUI < Console.instance.CommnadList.Count)
         {
-            GameObject console = Instantiate(textPrototype);
+            GameObject line = Instantiate(textPrototype);
 
-            console.SetActive(true);
+            line.SetActive(true);
 
-            console.transform.SetParent(helpUItext);
+            line.transform.SetParent(helpUItext);
 
-            TMP_Text text = console.GetComponent<TMP_Text>();
+            TMP_Text text = line.GetComponent<TMP_Text>();
 
             var command = Console.instance.CommnadList[countHelpUI] as CommandBase;
 
-            var v = command.commandFormat + " - " + command.commandDescription;
+            text.text = command.commandFormat + " - " + command.commandDescription;
 
-            text.text = v;
-
-            console.GetComponent<RectTransform>().localScale = Vector3.one;
+            line.GetComponent<RectTransform>().localScale = Vector3.one;
 
             countHelpUI++;
         }

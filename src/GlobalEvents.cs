@@ -31,7 +31,7 @@ public class GlobalEvents : StaticMonoBehavoir<GlobalEvents>
             IDebuger.Print($"Created Event on ID {freeID}");
         }
         events.Add(eventComponent);
-        IDebuger.Print($"event added");
+        IDebuger.Print("event added");
     }
     public void ExecuteEvent(int id)
     {
@@ -40,9 +40,8 @@ public class GlobalEvents : StaticMonoBehavoir<GlobalEvents>
             if (item.eventID == id)
             {
                 item.InvokeEvent();
-                if (item is IEventLoop)
+                if (item is IEventLoop loopEvent)
                 {
-                    IEventLoop loopEvent = (IEventLoop)item;
                     if (loopEvent.isLoopEvent)
                     {
                         // The next run waits a frame, so a loop that stays on does not overflow the
@@ -50,9 +49,8 @@ public class GlobalEvents : StaticMonoBehavoir<GlobalEvents>
                         ExecuteEvent(id, 0);
                     }
                 }
-                if (item is IEventSingle)
+                if (item is IEventSingle singleEvent)
                 {
-                    IEventSingle singleEvent = (IEventSingle)item;
                     if (singleEvent.isSingleEvent)
                     {
                         // Returning right after Remove keeps the foreach from stepping over the
@@ -91,17 +89,15 @@ public class GlobalEvents : StaticMonoBehavoir<GlobalEvents>
                 // delay even if the list changed meanwhile.
                 yield return new WaitForSeconds(timerWait);
                 item.InvokeEvent();
-                if (item is IEventLoop)
+                if (item is IEventLoop loopEvent)
                 {
-                    IEventLoop loopEvent = (IEventLoop)item;
                     if (loopEvent.isLoopEvent)
                     {
                         ExecuteEvent(id, timer);
                     }
                 }
-                if (item is IEventSingle)
+                if (item is IEventSingle singleEvent)
                 {
-                    IEventSingle singleEvent = (IEventSingle)item;
                     if (singleEvent.isSingleEvent)
                     {
                         // Breaking right after Remove means the enumerator is never advanced over

@@ -42,16 +42,14 @@ public static class Logger
 	}
 	public static void AddLog(AdvancedLogInfo advancedLogInfo)
     {
-		string logname = advancedLogInfo.logName;
 		string addonInfo = $"{advancedLogInfo.logInfo} Current Date And Time: {currentDateTime.Date} : {currentDateTime.Hour} . {currentDateTime.Minute} .{currentDateTime.Second}";
-		string[] newLogMessage = advancedLogInfo.infoAndValue;
 		log.Add(enterVal);
-		log.Add(logname);
+		log.Add(advancedLogInfo.logName);
 		log.Add(addonInfo);
 		log.Add("{");
-		foreach (var logs in newLogMessage)
+		foreach (var info in advancedLogInfo.infoAndValue)
         {
-			log.Add("  " + logs);
+			log.Add("  " + info);
 		}
 		log.Add("}");
 		
@@ -68,13 +66,13 @@ public static class Logger
 	/// </summary>
 	public static void SaveLog()
     {
-		List<string> temp = new List<string>();
-		temp.Add($"Log Date: {currentDateTime.Date} Game Version: {Application.version} Unity Version: {Application.unityVersion}");
+		List<string> lines = new List<string>();
+		lines.Add($"Log Date: {currentDateTime.Date} Game Version: {Application.version} Unity Version: {Application.unityVersion}");
 		foreach (var item in log)
         {
-			temp.Add(item);
+			lines.Add(item);
         }
-		IO.SaveArrayToTXT(IO.logPath,temp.ToArray());
+		IO.SaveArrayToTXT(IO.logPath,lines.ToArray());
 	}
 	public static void AddLogMessage(DebugType debugType, object value)
     {
