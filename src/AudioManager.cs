@@ -46,9 +46,9 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
     {
         get {
             List<GameObject> result = new List<GameObject>();
-            foreach (KeyValuePair<int, GameObject> instance in instacesOfAudio)
+            foreach (KeyValuePair<int, GameObject> entry in instacesOfAudio)
             {
-                result.Add(instance.Value);
+                result.Add(entry.Value);
             }
             return result.ToArray();
         }
@@ -362,42 +362,42 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
     {
         GameObject obj = new GameObject(audioSound.name);
 
-        AudioSource temp = obj.AddComponent<AudioSource>();
+        AudioSource audioSource = obj.AddComponent<AudioSource>();
 
-        VolumeControl tempVolumeControl = obj.AddComponent<VolumeControl>();
-        AudioSourceType tempSourceType = obj.AddComponent<AudioSourceType>();
-        var reberb = obj.AddComponent<AudioReverbFilter>();
+        VolumeControl volumeControl = obj.AddComponent<VolumeControl>();
+        AudioSourceType sourceType = obj.AddComponent<AudioSourceType>();
+        var reverb = obj.AddComponent<AudioReverbFilter>();
         // The reverb starts off. Reverb effects only change this preset.
-        reberb.reverbPreset = AudioReverbPreset.Off;
+        reverb.reverbPreset = AudioReverbPreset.Off;
 
-        tempSourceType.audioType = audioSound.audioType;
-        tempVolumeControl.volumeControlChoice = audioSound.mixingGroup;
+        sourceType.audioType = audioSound.audioType;
+        volumeControl.volumeControlChoice = audioSound.mixingGroup;
 
-        temp.gameObject.name = audioSound.name;
-        temp.volume = audioSound.volume;
-        temp.pitch = audioSound.pitch;
-        temp.loop = audioSound.loop;
+        audioSource.gameObject.name = audioSound.name;
+        audioSource.volume = audioSound.volume;
+        audioSource.pitch = audioSound.pitch;
+        audioSource.loop = audioSound.loop;
 
         if(audioSound.use3D)
         {
             // A spatialBlend of 1 is fully 3D and 0 is fully 2D. There is no value in between.
-            temp.spatialBlend = 1;
+            audioSource.spatialBlend = 1;
         }
         else
         {
-            temp.spatialBlend = 0;
+            audioSource.spatialBlend = 0;
         }
 
-        temp.dopplerLevel = audioSound.dopplerLevel;
-        temp.spread = audioSound.spread;
-        temp.rolloffMode = audioSound.rolloffMode;
-        temp.minDistance = audioSound.minRange;
-        temp.maxDistance = audioSound.maxRange;
+        audioSource.dopplerLevel = audioSound.dopplerLevel;
+        audioSource.spread = audioSound.spread;
+        audioSource.rolloffMode = audioSound.rolloffMode;
+        audioSource.minDistance = audioSound.minRange;
+        audioSource.maxDistance = audioSound.maxRange;
 
         // The curve is applied only in Custom mode. Other modes ignore rolloffCurve.
-        if(temp.rolloffMode == AudioRolloffMode.Custom)
+        if(audioSource.rolloffMode == AudioRolloffMode.Custom)
         {
-            temp.SetCustomCurve(AudioSourceCurveType.CustomRolloff, audioSound.rolloffCurve);
+            audioSource.SetCustomCurve(AudioSourceCurveType.CustomRolloff, audioSound.rolloffCurve);
         }
 
         // Registered before the clip is chosen. Every created object is tracked even if clip
@@ -408,34 +408,34 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
         {
             // The integer Random.Range excludes its maximum, so this picks 1 to countOfVariations.
             // Counts above 5 fall through to varOne.
-            int per = UnityEngine.Random.Range(1, audioSound.audioSoundVariation.countOfVariations + 1);
-            switch (per)
+            int variation = UnityEngine.Random.Range(1, audioSound.audioSoundVariation.countOfVariations + 1);
+            switch (variation)
             {
                 case 1:
-                    temp.clip = audioSound.audioSoundVariation.varOne;
+                    audioSource.clip = audioSound.audioSoundVariation.varOne;
                 break;
                 case 2:
-                    temp.clip = audioSound.audioSoundVariation.varTwo;
+                    audioSource.clip = audioSound.audioSoundVariation.varTwo;
                 break;
                 case 3:
-                    temp.clip = audioSound.audioSoundVariation.varThree;
+                    audioSource.clip = audioSound.audioSoundVariation.varThree;
                 break;
                 case 4:
-                    temp.clip = audioSound.audioSoundVariation.varFour;
+                    audioSource.clip = audioSound.audioSoundVariation.varFour;
                 break;
                 case 5:
-                    temp.clip = audioSound.audioSoundVariation.varFive;
+                    audioSource.clip = audioSound.audioSoundVariation.varFive;
                 break;
                 default:
-                    temp.clip = audioSound.audioSoundVariation.varOne;
+                    audioSource.clip = audioSound.audioSoundVariation.varOne;
                 break;
             }
         }
         else
         {
-            temp.clip = audioSound.clip;
+            audioSource.clip = audioSound.clip;
         }
-        return temp;
+        return audioSource;
     }
 
     /// <summary>
@@ -443,17 +443,17 @@ public class AudioManager : StaticMonoBehavoir<AudioManager>
     /// </summary>
     AudioSound GetAudioSound(string name)
     {
-        AudioSound temp = AudioSoundCollection.AudioSounds[0];
+        AudioSound result = AudioSoundCollection.AudioSounds[0];
         foreach (var audioSound in AudioSoundCollection.AudioSounds)
         {
             if(audioSound.name == name)
             {
-                temp = audioSound;
+                result = audioSound;
                 break;
             }
         }
 
-        return temp;
+        return result;
     }
 
     /// <summary>
