@@ -23,7 +23,7 @@ public class Camera2D : CameraCore
     public bool usePanLimit;
     public PanLimit panLimit;
 
-    private Vector2 val;
+    private Vector2 input;
 
     /// <summary>
     /// Keeps the latest move vector. UpdateCamera reads it every frame, so the value stays in
@@ -31,7 +31,7 @@ public class Camera2D : CameraCore
     /// </summary>
     public void OnMoveCamera(InputAction.CallbackContext value)
     {
-        val = value.ReadValue<Vector2>();
+        input = value.ReadValue<Vector2>();
     }
 
     public override void InitCamera()
@@ -56,7 +56,7 @@ public class Camera2D : CameraCore
     {
         // Rotation is reset every frame so that transform.up and transform.right remain the world
         // Y and X axes.
-        transform.rotation = Quaternion.Euler(Vector3.zero);
+        transform.rotation = Quaternion.identity;
 
         if (useCameraMove)
         {
@@ -75,14 +75,14 @@ public class Camera2D : CameraCore
                 // && binds tighter than ||, so the edge test only counts when usePanCameraMove is
                 // set, while input moves the target regardless. With a border of 5 on a
                 // 1080-pixel-high screen, y of 1075 or more pans up.
-                if (val.y > 0 || usePanCameraMove && Mouse.current.position.ReadValue().y >= Screen.height - panBorderTickness)
+                if (input.y > 0 || usePanCameraMove && Mouse.current.position.ReadValue().y >= Screen.height - panBorderTickness)
                 {
                     // Scaling by smoothDeltaTime makes speed per second: panSpeed 12 moves about
                     // 12 units each second.
                     v = v + upDirection * (panSpeed * Time.smoothDeltaTime);
                 }
 
-                if (val.y < 0 || usePanCameraMove && Mouse.current.position.ReadValue().y <= panBorderTickness)
+                if (input.y < 0 || usePanCameraMove && Mouse.current.position.ReadValue().y <= panBorderTickness)
                 {
                     v = v - upDirection * (panSpeed * Time.smoothDeltaTime);
                 }
@@ -90,12 +90,12 @@ public class Camera2D : CameraCore
 
             if (useAxisX)
             {
-                if (val.x > 0 || usePanCameraMove && Mouse.current.position.ReadValue().x >= Screen.width - panBorderTickness)
+                if (input.x > 0 || usePanCameraMove && Mouse.current.position.ReadValue().x >= Screen.width - panBorderTickness)
                 {
                     v = v + rightDirection * (panSpeed * Time.smoothDeltaTime);
                 }
 
-                if (val.x < 0 || usePanCameraMove && Mouse.current.position.ReadValue().x <= panBorderTickness)
+                if (input.x < 0 || usePanCameraMove && Mouse.current.position.ReadValue().x <= panBorderTickness)
                 {
                     v = v - rightDirection * (panSpeed * Time.smoothDeltaTime);
                 }

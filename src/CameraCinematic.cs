@@ -14,7 +14,7 @@ public class CameraCinematic : CameraCore
     /// -1 means no shot has started since the last reset. The first update with a non-empty list
     /// advances it to index 0.
     /// </summary>
-    private int cinematicCamerasCount = -1;
+    private int cinematicCameraIndex = -1;
 
     CameraCinematicData currentCinematicData;
 
@@ -35,7 +35,7 @@ public class CameraCinematic : CameraCore
     public override void ResetCamera()
     {
         currentCinematicData = null;
-        cinematicCamerasCount = -1;
+        cinematicCameraIndex = -1;
         time = 0;
 
         transform.position = defautPosition;
@@ -45,7 +45,7 @@ public class CameraCinematic : CameraCore
     public override bool UpdateCamera()
     {
         // With an empty list no shot ever starts, and UpdateCamera only returns true.
-        if (cinematicCamerasCount == -1 && cinematicCamerasData.Count > 0)
+        if (cinematicCameraIndex == -1 && cinematicCamerasData.Count > 0)
         {
             NextCinematicCam();
         }
@@ -107,7 +107,7 @@ public class CameraCinematic : CameraCore
             }
 
             // True when something on detectMask lies between the look target and the camera.
-            bool dis = Physics.Linecast(currentCinematicData.lookAtCineamticTransform.position, transform.position, currentCinematicData.detectMask);
+            bool sightBlocked = Physics.Linecast(currentCinematicData.lookAtCineamticTransform.position, transform.position, currentCinematicData.detectMask);
 
             if (currentCinematicData.nextCameraOnDetect)
             {
@@ -120,7 +120,7 @@ public class CameraCinematic : CameraCore
 
             // The single | evaluates all three tests, and any one being true advances the shot.
             // Together with the check above, one frame can advance twice.
-            if (distance > currentCinematicData.maxCameraDistance | dis | distance < currentCinematicData.minCameraDistance)
+            if (distance > currentCinematicData.maxCameraDistance | sightBlocked | distance < currentCinematicData.minCameraDistance)
             {
                 NextCinematicCam();
                 time = 0;
@@ -156,14 +156,14 @@ public class CameraCinematic : CameraCore
     {
         ResetCinematicCamera();
 
-        cinematicCamerasCount++;
+        cinematicCameraIndex++;
 
         // Wraps back to the first shot after the last one.
-        if (cinematicCamerasCount > cinematicCamerasData.Count - 1)
+        if (cinematicCameraIndex > cinematicCamerasData.Count - 1)
         {
-            cinematicCamerasCount = 0;
+            cinematicCameraIndex = 0;
         }
 
-        CreateCinemachineCamera(cinematicCamerasData[cinematicCamerasCount]);
+        CreateCinemachineCamera(cinematicCamerasData[cinematicCameraIndex]);
     }
 }

@@ -62,7 +62,7 @@ public class CameraFirstPerson : CameraCore, ICameraExtendAfterUpdate
 
     public override void ResetCamera()
     {
-        lastYRotation = modelOrigin.transform.eulerAngles.y;
+        lastYRotation = modelOrigin.eulerAngles.y;
     }
 
     public override bool UpdateCamera()
@@ -90,7 +90,7 @@ public class CameraFirstPerson : CameraCore, ICameraExtendAfterUpdate
         }
         else
         {
-            lastYRotation = modelOrigin.transform.eulerAngles.y;
+            lastYRotation = modelOrigin.eulerAngles.y;
 
             cinemachinePOV.m_HorizontalAxis.m_MinValue = 0;
             cinemachinePOV.m_HorizontalAxis.m_MaxValue = 360;
@@ -110,15 +110,15 @@ public class CameraFirstPerson : CameraCore, ICameraExtendAfterUpdate
         // On release, yaw returns once to the model's heading saved before the hold.
         bool canceled = lookAroundCanceled;
         lookAroundCanceled = false;
-        if (canceled && useFpsLookAround && transform.eulerAngles.y != modelOrigin.transform.eulerAngles.y)
+        if (canceled && useFpsLookAround && transform.eulerAngles.y != modelOrigin.eulerAngles.y)
         {
             cinemachinePOV.m_HorizontalAxis.Value = lastYRotation;
 
-            var rotation = transform.gameObject.transform.eulerAngles;
+            var rotation = transform.eulerAngles;
 
-            rotation.y = modelOrigin.transform.eulerAngles.y;
+            rotation.y = modelOrigin.eulerAngles.y;
 
-            transform.gameObject.transform.eulerAngles = rotation;
+            transform.eulerAngles = rotation;
 
             return true;
         }

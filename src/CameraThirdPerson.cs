@@ -19,7 +19,7 @@ public class CameraThirdPerson : CameraCore
 
     public override void ResetCamera()
     {
-        transform.rotation = Quaternion.Euler(Vector3.zero);
+        transform.rotation = Quaternion.identity;
     }
 
     public override bool UpdateCamera()
@@ -35,11 +35,11 @@ public class CameraThirdPerson : CameraCore
         {
             if (!CameraManager.instance.brain.IsBlending)
             {
-                var CenteredRotation = originPlayerTransform.transform.eulerAngles;
+                var CenteredRotation = originPlayerTransform.eulerAngles;
                 CenteredRotation.y = Camera.main.transform.eulerAngles.y;
                 // A factor of 0.5 closes half the remaining rotation gap each frame, so the turn
                 // rate depends on frame rate. This is skipped during blends.
-                originPlayerTransform.rotation = Quaternion.Lerp(originPlayerTransform.transform.rotation, Quaternion.Euler(CenteredRotation), 0.5f);
+                originPlayerTransform.rotation = Quaternion.Lerp(originPlayerTransform.rotation, Quaternion.Euler(CenteredRotation), 0.5f);
             }
         }
         return true;
