@@ -60,8 +60,7 @@ public sealed class ApplicationSettings : StaticMonoBehavoir<ApplicationSettings
    /// </summary>
    void SwitchFocusedPlayerControlScheme()
    {
-      bool currPauseState = isPaused;
-      if (currPauseState == false)
+      if (isPaused == false)
          focusedPlayerController.EnableGameplayControls();
       else
          focusedPlayerController.EnablePauseMenuControls();

@@ -16,8 +16,8 @@ public class InputRebindUI : UIView
             .OnComplete(operation => operation.Dispose()).OnCancel(operation => operation.Dispose()));
     }
 
-    public void Rebind(InputActionRebindingExtensions.RebindingOperation r)
+    public void Rebind(InputActionRebindingExtensions.RebindingOperation operation)
     {
-        rebindingOperation = r.Start();
+        rebindingOperation = operation.Start();
     }
 }

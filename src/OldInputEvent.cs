@@ -42,11 +42,8 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
         // Invert only swaps 1 and -1, so 0 stays 0.
         if (currentAxis.invert)
         {
-            if (currentAxis.invert)
-            {
-                if (value == 1) { value = -1; }
-                else if (value == -1) { value = 1; }
-            }
+            if (value == 1) { value = -1; }
+            else if (value == -1) { value = 1; }
         }
         return value;
     }
@@ -69,11 +66,8 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
 
             if (currentAxis.invert)
             {
-                if (currentAxis.invert)
-                {
-                    if (value == 1) { value = -1; }
-                    else if (value == -1) { value = 1; }
-                }
+                if (value == 1) { value = -1; }
+                else if (value == -1) { value = 1; }
             }
             return value;
         }
@@ -249,16 +243,16 @@ public sealed class OldInputEvent : StaticMonoBehavoir<OldInputEvent>
     /// </summary>
     private OldInputAxe GetInputAxes(string axisName)
     {
-        OldInputAxe tmp = new OldInputAxe();
+        OldInputAxe axis = new OldInputAxe();
         try
         {
-            OldInputManager.instance.GetAxis(axisName, out tmp);
+            OldInputManager.instance.GetAxis(axisName, out axis);
         }
         catch (System.Exception)
         {
             Logger.AddLogMessage(DebugType.Error, "Input value, and that's a bad name  Request Name: " + axisName);
-            tmp.name = "empty";
+            axis.name = "empty";
         }
-        return tmp;
+        return axis;
     }
 }

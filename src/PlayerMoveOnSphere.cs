@@ -36,17 +36,17 @@ public class PlayerMoveOnSphere : MonoBehaviour
 
         if (Sphere != null)
         {
-            Vector3 pos = transform.position - Sphere.transform.position;
-            pos = pos.normalized;
+            Vector3 up = transform.position - Sphere.transform.position;
+            up = up.normalized;
 
             // Forward is projected onto the tangent plane so that LookRotation gets a forward
             // perpendicular to the new up.
-            var newFwd = transform.forward.ProjectOntoPlane(pos);
+            var newFwd = transform.forward.ProjectOntoPlane(up);
 
             // Keeps the player at radius plus half its height from the centre. For example, radius
             // 10 and scale y 2 put it 11 units out.
-            transform.position = Sphere.transform.position + pos * (Sphere.radius + transform.localScale.y / 2);
-            transform.rotation = Quaternion.LookRotation(newFwd, pos);
+            transform.position = Sphere.transform.position + up * (Sphere.radius + transform.localScale.y / 2);
+            transform.rotation = Quaternion.LookRotation(newFwd, up);
         }
     }
 }

@@ -20,7 +20,7 @@ public class SimpleElevator : MonoBehaviour
             m_Direction = -1f;
         }
 
-        var pos = new Vector3(0, m_Direction * speed * Time.fixedDeltaTime, 0);
-        transform.position += pos;
+        var step = new Vector3(0, m_Direction * speed * Time.fixedDeltaTime, 0);
+        transform.position += step;
     }
 }

@@ -9,6 +9,6 @@ public class TestSingleton : TestUnit
     /// </summary>
     protected internal override void UpdateTest()
     {
-        (IDynamicSingleton<ApplicationSettings>.FindInstanceByTag("GameController")).QuitGame();
+        IDynamicSingleton<ApplicationSettings>.FindInstanceByTag("GameController").QuitGame();
     }
 }
