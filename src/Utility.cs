@@ -12,19 +12,19 @@ public static class Utility
         // Unknown values give Vector2.zero.
         if (direction2D == Direction2D.up)
         {
-            directionTo = new Vector2(0, 1);
+            directionTo = Vector2.up;
         }
         if (direction2D == Direction2D.down)
         {
-            directionTo = new Vector2(0, -1);
+            directionTo = Vector2.down;
         }
         if (direction2D == Direction2D.left)
         {
-            directionTo = new Vector2(-1, 0);
+            directionTo = Vector2.left;
         }
         if (direction2D == Direction2D.right)
         {
-            directionTo = new Vector2(1, 0);
+            directionTo = Vector2.right;
         }
         return directionTo;
     }
@@ -34,27 +34,27 @@ public static class Utility
         Vector3 directionTo = Vector3.zero;
         if (direction3D == Direction3D.up)
         {
-            directionTo = new Vector3(0, 1, 0);
+            directionTo = Vector3.up;
         }
         if (direction3D == Direction3D.down)
         {
-            directionTo = new Vector3(0, -1, 0);
+            directionTo = Vector3.down;
         }
         if (direction3D == Direction3D.left)
         {
-            directionTo = new Vector3(-1, 0, 0);
+            directionTo = Vector3.left;
         }
         if (direction3D == Direction3D.right)
         {
-            directionTo = new Vector3(1, 0, 0);
+            directionTo = Vector3.right;
         }
         if (direction3D == Direction3D.foward)
         {
-            directionTo = new Vector3(0, 0, 1);
+            directionTo = Vector3.forward;
         }
         if (direction3D == Direction3D.backward)
         {
-            directionTo = new Vector3(0, 0, -1);
+            directionTo = Vector3.back;
         }
         return directionTo;
     }
@@ -63,19 +63,19 @@ public static class Utility
     {
         // Any vector that is not an exact unit axis, zero included, returns up.
         Direction2D direction2D = Direction2D.up;
-        if (input == new Vector2(0, 1))
+        if (input == Vector2.up)
         {
             direction2D = Direction2D.up;
         }
-        if (input == new Vector2(0, -1))
+        if (input == Vector2.down)
         {
             direction2D = Direction2D.down;
         }
-        if (input == new Vector2(-1, 0))
+        if (input == Vector2.left)
         {
             direction2D = Direction2D.left;
         }
-        if (input == new Vector2(1, 0))
+        if (input == Vector2.right)
         {
             direction2D = Direction2D.right;
         }
@@ -87,27 +87,27 @@ public static class Utility
         Direction3D direction3D = Direction3D.up;
         // Equality here allows a small tolerance, so values that are nearly a unit axis still
         // match.
-        if (input == new Vector3(0, 1, 0))
+        if (input == Vector3.up)
         {
             direction3D = Direction3D.up;
         }
-        if (input == new Vector3(0, -1, 0))
+        if (input == Vector3.down)
         {
             direction3D = Direction3D.down;
         }
-        if (input == new Vector3(-1, 0, 0))
+        if (input == Vector3.left)
         {
             direction3D = Direction3D.left;
         }
-        if (input == new Vector3(1, 0, 0))
+        if (input == Vector3.right)
         {
             direction3D = Direction3D.right;
         }
-        if (input == new Vector3(0, 0, 1))
+        if (input == Vector3.forward)
         {
             direction3D = Direction3D.foward;
         }
-        if (input == new Vector3(0, 0, -1))
+        if (input == Vector3.back)
         {
             direction3D = Direction3D.backward;
         }
@@ -138,39 +138,35 @@ public static class Utility
     public static int MixingGroupToInt(MixingGroup mixingGroup)
     {
         // SFXGroup gives 2; every other group gives 1.
-        int val = 1;
         if(mixingGroup == MixingGroup.SFXGroup)
         {
-            val = 2;
-            return val;
+            return 2;
         }
-        return val;
+        return 1;
     }
 
     public static T[] GetFromGameObjects<T>(this GameObject[] from) where T : Component
     {
-        List<T> temp = new List<T>();
+        List<T> components = new List<T>();
         foreach (var item in from)
         {
             // Adds null for an object without the component, so the result always has one entry
             // per input.
-            T Component = item.GetComponent<T>();
-            temp.Add(Component);
+            components.Add(item.GetComponent<T>());
         }
-        return temp.ToArray();
+        return components.ToArray();
     }
     public static T[] TryGetFromGameObjects<T>(GameObject[] from) where T : Component
     {
-        List<T> temp = new List<T>();
+        List<T> components = new List<T>();
         foreach (var item in from)
         {
             if (item.GetComponent<T>())
             {
-                T Component = item.GetComponent<T>();
-                temp.Add(Component);
+                components.Add(item.GetComponent<T>());
             }
         }
-        return temp.ToArray();
+        return components.ToArray();
     }
     public static T RandomObject<T>(T[] obj) where T : Object
     {
