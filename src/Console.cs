@@ -241,11 +241,11 @@ public class Console : StaticMonoBehavoir<Console>
             }
 
             GUI.Box(new Rect(0, y, Screen.width, 150), "");
-            Rect viewport2 = new Rect(0, y, Screen.width - 30, 20 * Logger.logStack);
-            scrollLog = GUI.BeginScrollView(new Rect(0, y + 5, Screen.width, 140), scrollLog, viewport2);
+            Rect logViewport = new Rect(0, y, Screen.width - 30, 20 * Logger.logStack);
+            scrollLog = GUI.BeginScrollView(new Rect(0, y + 5, Screen.width, 140), scrollLog, logViewport);
             for (int i = 0; i < Logger.logStack; i++)
             {
-                Rect labelRect = new Rect(5, y + (20 * i), viewport2.width - 100, 30);
+                Rect labelRect = new Rect(5, y + (20 * i), logViewport.width - 100, 30);
                 GUI.Label(labelRect, Logger.getLogs[i]);
             }
 

@@ -35,9 +35,9 @@ public class PlayerControler : AdwancedMonoBehavoir
         }
         // Lane offset is local to the parent, so the rider follows the moving parent and only z
         // changes between lanes.
-        transform.position = UpdatePosition() + transform.parent.position;
+        transform.position = LaneOffset() + transform.parent.position;
     }
-    Vector3 UpdatePosition()
+    Vector3 LaneOffset()
     {
         Vector3 value;
         switch (positionState)
